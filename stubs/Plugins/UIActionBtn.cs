@@ -1,0 +1,5 @@
+// Replacement for the EZ GUI action button (UIActionBtn): a button that acts on click, as UIButton.
+/// <summary>A button that performs its action when clicked; behaves as <see cref="UIButton"/>.</summary>
+public class UIActionBtn : UIButton
+{
+}
