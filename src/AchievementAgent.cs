@@ -228,7 +228,7 @@ public static class AchievementAgent
 
         isInited = true;
 		InitAchievementStringID();
-
+		playerAuthenticated();
 	}
 
 	private static void playerAuthenticated()
@@ -270,7 +270,8 @@ public static class AchievementAgent
 			   GetAchievementRelatedStringID((AchievementType)i) != null)
 			{
 				Steamworks.SteamUserStats.SetAchievement(GetAchievementRelatedStringID((AchievementType)i));
-				Steamworks.SteamUserStats.StoreStats();										
+				if (Steamworks.SteamUserStats.StoreStats())
+					reportAchievementFinished(GetAchievementRelatedStringID((AchievementType)i));
 
 			}
 

@@ -1,4 +1,4 @@
-// Replacement for the EZ GUI animation base (EZAnimation): easing interpolators and colour fades run on unscaled time.
+// Replacement for the GUI kit's animation base (EZAnimation): easing interpolators and colour fades run on unscaled time.
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Replacement for the EZ GUI sprite fade (FadeSprite): changes a SpriteRoot's colour over time.
+// Replacement for the GUI kit's sprite fade (FadeSprite): changes a SpriteRoot's colour over time.
 using UnityEngine;
 
 /// <summary>Fades a sprite's (or button's) colour from a begin colour to an end colour after a delay.</summary>

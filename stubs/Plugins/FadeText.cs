@@ -1,4 +1,4 @@
-// Replacement for the EZ GUI text fade (FadeText): changes a SpriteText's colour over time.
+// Replacement for the GUI kit's text fade (FadeText): changes a SpriteText's colour over time.
 using UnityEngine;
 
 /// <summary>Fades a SpriteText's colour from a begin colour to an end colour after a delay.</summary>

@@ -1,4 +1,4 @@
-// Replacement for the EZ GUI sprite base (SpriteRoot): a sprite's colour, size and render camera, no drawing.
+// Replacement for the GUI kit's sprite base (SpriteRoot): a sprite's colour, size and render camera, no drawing.
 using UnityEngine;
 
 /// <summary>

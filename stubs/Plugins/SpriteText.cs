@@ -1,4 +1,4 @@
-// Replacement for the EZ GUI text (SpriteText): keeps a label's text, colour, font and size, no drawing.
+// Replacement for the GUI kit's text (SpriteText): keeps a label's text, colour, font and size, no drawing.
 using UnityEngine;
 
 /// <summary>

@@ -1,4 +1,4 @@
-// Replacement for the EZ GUI button (UIButton): control states and a click that invokes a method by name.
+// Replacement for the GUI kit's button (UIButton): control states and a click that invokes a method by name.
 using UnityEngine;
 
 /// <summary>

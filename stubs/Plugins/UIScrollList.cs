@@ -1,4 +1,4 @@
-// Replacement for the EZ GUI scroll list (UIScrollList): a scroll position moved by the scroll wheel.
+// Replacement for the GUI kit's scroll list (UIScrollList): a scroll position moved by the scroll wheel.
 using UnityEngine;
 
 /// <summary>A list whose view scrolls between its top (0) and its bottom (1).</summary>

@@ -1,4 +1,4 @@
-// Replacement for the iTween tweening library: a component that moves, scales, fades, punches or shakes its object over time.
+// Replacement for the tweening library (iTween): a component that moves, scales, fades, punches or shakes its object over time.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,8 +1,8 @@
-// Stand-in for the Steam service's start-up component (SteamManager): marks the in-memory service as ready.
+// Stand-in for the platform service's start-up component (SteamManager): marks the in-memory service as ready.
 using UnityEngine;
 
 /// <summary>
-/// Starts the stand-in Steam service when it awakes: from then on <see cref="Initialized"/> is true
+/// Starts the stand-in platform service when it awakes: from then on <see cref="Initialized"/> is true
 /// and <see cref="Steamworks.SteamUserStats"/> works on a fresh, empty in-memory store. The service
 /// stops when the component is destroyed.
 /// </summary>

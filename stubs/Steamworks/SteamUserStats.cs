@@ -1,4 +1,4 @@
-// Stand-in for the Steam service's user stats and achievements (Steamworks.SteamUserStats): a plain in-memory store.
+// Stand-in for the platform service's user stats and achievements (Steamworks.SteamUserStats): a plain in-memory store.
 using System.Collections.Generic;
 
 namespace Steamworks
