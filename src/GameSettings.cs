@@ -8,6 +8,9 @@ public static class GameSettings
 	/// <summary>Volume factor of sound effects, 0..1, set by the options.</summary>
 	public static float audioEffectVolume = 1f;
 
+	/// <summary>Number of soldier faces; a recruit's face id cycles 1..faceIdMax.</summary>
+	public static int faceIdMax = 10;
+
 	/// <summary>Scene name of the boot camp tutorial.</summary>
 	public static string bootCampSceneName = "boot_camp";
 

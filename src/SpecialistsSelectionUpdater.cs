@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds the SquadLogic reference set when the specialist panel is created.
+/// </summary>
+public class SpecialistsSelectionUpdater : MonoBehaviour {
+	public SquadLogic squadLogic;
+}
