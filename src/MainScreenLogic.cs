@@ -14,6 +14,16 @@ public class MainScreenLogic : MonoBehaviour
 	
 	private Vector3 twoDeeShownPosition;
 	
+	void Awake()
+	{
+		// The game starts at the main screen: the saved progress is read once, which also starts the achievements.
+		if (!MenuProperties.mainMenuLoaded)
+		{
+			SaveSystem.Load();
+			MenuProperties.mainMenuLoaded = true;
+		}
+	}
+	
 	void Start()
 	{
 		twoDeeShownPosition = twoDeeElements.position;

@@ -123,7 +123,8 @@ public class StateTests
         SoldierStorage.Reset();
         Host.Reset();
         Host.playerPrefsFile = file;
-        SaveSystem.Load();
+        MenuProperties.mainMenuLoaded = false;
+        new GameObject("MainScreen", typeof(MainScreenLogic)).GetComponent<MainScreenLogic>().twoDeeElements = new GameObject("2D").transform;
 
         Assert.Equal(12345, CommandPoints.GetCommandPoints());
         Assert.Equal(7, DogTags.GetDogTags());
