@@ -63,4 +63,13 @@ public static class Functions
 		}
 		return array;
 	}
+
+	/// <summary>
+	/// An enemy may shoot only while it is on screen: its viewport point lies within the screen
+	/// (and in front of the camera).
+	/// </summary>
+	public static bool CheckCanEnemyShoot(Vector3 viewportPoint, GameSettings.EnemyCancelShootingType type)
+	{
+		return viewportPoint.z > 0f && viewportPoint.x >= 0f && viewportPoint.x <= 1f && viewportPoint.y >= 0f && viewportPoint.y <= 1f;
+	}
 }

@@ -189,6 +189,8 @@ public class InGameButtonsNew : MonoBehaviour
         {
             levelMusic = (LevelMusic) musicObj.GetComponent<LevelMusic>();
         }
+        // The buttons come in once the level has begun.
+        StartCoroutine(DebugStart());
     }
     IEnumerator DebugStart()
     {

@@ -140,6 +140,23 @@ public static class PlayerPurchasedStuff
 		}
 	}
 
+	/// <summary>
+	/// What the squad's training (GameSettings' training values) adds, as a factor; training does
+	/// not touch armor or speed.
+	/// </summary>
+	public static float GetTrainingValue(UpgradeType type)
+	{
+		GameSettings.TrainingValues training = GameSettings.GetTrainingValues();
+		switch (type)
+		{
+		case UpgradeType.HitPoints: return training.hitPoints;
+		case UpgradeType.RateOfFire: return training.rateOfFire;
+		case UpgradeType.ShootingDamage: return training.shootingHitDamage;
+		case UpgradeType.ShootingRange: return training.shootingRange;
+		default: return 0f;
+		}
+	}
+
 	private static ItemBase.ItemName GetShopItem(ItemType type)
 	{
 		switch (type)

@@ -289,7 +289,7 @@ public class SoldierMove : MonoBehaviour
 
         if (!canTakeNextCommand)
         {
-            StartCoroutine(WaitToResetCanTakeNextCommand(maxWaitingTime));
+            StartCoroutine("WaitToResetCanTakeNextCommand", maxWaitingTime);
         }
     }
 
@@ -353,7 +353,7 @@ public class SoldierMove : MonoBehaviour
     {
         canTakeNextCommand = false;
         StopCoroutine("WaitToResetCanTakeNextCommand");
-        StartCoroutine(WaitToResetCanTakeNextCommand(seconds));
+        StartCoroutine("WaitToResetCanTakeNextCommand", seconds);
     }
     #endregion
 }

@@ -57,6 +57,7 @@ public static class SoldierStorage
 	// A rookie's values and what each rank above adds to them.
 	private const float baseHp = 100f;
 	private const float hpPerRank = 10f;
+	private const float hpPerStar = 10f;
 	private const float baseRounds = 8f;
 	private const float roundsPerRank = 1f;
 	private const float baseCooldown = 1f;
@@ -107,6 +108,15 @@ public static class SoldierStorage
 		rounds = data.shootingRound;
 		cooldown = data.shootingCooldown;
 		health = data.hp;
+	}
+
+	/// <summary>
+	/// Extra hit points a soldier of the type brought in during a mission (a paratrooper) gets for
+	/// the mission's stars: hpPerStar for each star above the first.
+	/// </summary>
+	public static float GetHpIncreaseRelatedToStars(string soldierType, int stars)
+	{
+		return hpPerStar * Mathf.Max(0, stars - 1);
 	}
 
 	public static int GetLivingSoldierCount()
