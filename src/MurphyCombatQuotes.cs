@@ -2,11 +2,12 @@ using UnityEngine;
 
 /// <summary>
 /// The combat quotes the debrief shows: one for each mission, from the language file
-/// (MURPHY_QUOTE_n), shown once it has been collected in that mission.
+/// (MURPHY_QUOTE_n), shown once it has been collected in that mission. What was collected is kept
+/// with the player's progress (SaveSystem).
 /// </summary>
 public static class MurphyCombatQuotes
 {
-	private static bool[] isCollected = new bool[33];
+	private static bool[] isCollected = new bool[MenuProperties.MAXLEVELCOUNT + 1];
 
 	public static string GetLevelMurphyCombatQuoteText(int level)
 	{
@@ -16,5 +17,35 @@ public static class MurphyCombatQuotes
 	public static bool IsCollectedMurphyCombatQuote(int level)
 	{
 		return level >= 0 && level < isCollected.Length && isCollected[level];
+	}
+
+	/// <summary>
+	/// The quote of the level was found in the mission; it stays readable in later debriefs.
+	/// </summary>
+	public static void CollectMurphyCombatQuote(int level)
+	{
+		if (level >= 0 && level < isCollected.Length)
+		{
+			isCollected[level] = true;
+		}
+	}
+
+	/// <summary>
+	/// The collected flags by level, for SaveSystem.
+	/// </summary>
+	public static bool[] Save()
+	{
+		return (bool[])isCollected.Clone();
+	}
+
+	/// <summary>
+	/// Takes the flags written by Save; missing entries count as not collected.
+	/// </summary>
+	public static void Load(bool[] values)
+	{
+		for (int i = 0; i < isCollected.Length; i++)
+		{
+			isCollected[i] = i < values.Length && values[i];
+		}
 	}
 }

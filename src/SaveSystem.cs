@@ -5,7 +5,7 @@ using UnityEngine;
 
 /// <summary>
 /// Saves the player's progress through PlayerPrefs and loads it back: currencies, inventory,
-/// hired specialists, uniform, campaign progress and stars, NEW-item lists, purchase reminders,
+/// hired specialists, uniform, campaign progress and stars, combat quotes found, NEW-item lists, purchase reminders,
 /// achievement data, and (apart) the soldiers. Load is run when the game starts.
 /// </summary>
 public static class SaveSystem
@@ -26,6 +26,7 @@ public static class SaveSystem
 	private const string specialistsShownKey = "SpecialistsShown";
 	private const string achievementsKey = "Achievements";
 	private const string soldiersKey = "Soldiers";
+	private const string combatQuotesKey = "CombatQuotes";
 
 	/// <summary>
 	/// Writes the progress (all but the soldiers) to PlayerPrefs.
@@ -58,6 +59,7 @@ public static class SaveSystem
 		PlayerPrefs.SetString(firstTimeBonusKey, ToText(MenuProperties.SaveFirstTimeBonusCollected()));
 		PlayerPrefs.SetString(unlockAnimationsKey, ToText(MenuProperties.SaveShownUnlockAnimations()));
 		PlayerPrefs.SetString(chapterIntrosKey, ToText(MenuProperties.isChapterIntroShown));
+		PlayerPrefs.SetString(combatQuotesKey, ToText(MurphyCombatQuotes.Save()));
 
 		PlayerPrefs.SetString(newItemsKey, ToText(MenuProperties.isItemNew));
 		List<string> viewed = new List<string>();
@@ -122,6 +124,7 @@ public static class SaveSystem
 			MenuProperties.LoadFirstTimeBonusCollected(ToBools(PlayerPrefs.GetString(firstTimeBonusKey)));
 			MenuProperties.LoadShownUnlockAnimations(ToBools(PlayerPrefs.GetString(unlockAnimationsKey)));
 			ToBools(PlayerPrefs.GetString(chapterIntrosKey)).CopyTo(MenuProperties.isChapterIntroShown, 0);
+			MurphyCombatQuotes.Load(ToBools(PlayerPrefs.GetString(combatQuotesKey)));
 			ToBools(PlayerPrefs.GetString(newItemsKey)).CopyTo(MenuProperties.isItemNew, 0);
 			BuyNotificator.Load(ToInts(PlayerPrefs.GetString(buyNotificatorKey)));
 			BuyNotificator.LoadSpecialist(ToBools(PlayerPrefs.GetString(specialistsShownKey)));
@@ -154,6 +157,7 @@ public static class SaveSystem
 		PlayerPurchasedStuff.Reset();
 		Uniforms.SetUniform(0);
 		MenuProperties.Reset();
+		MurphyCombatQuotes.Load(new bool[0]);
 		NewButtonAgent.Init();
 		NewButtonAgent.SetShowedItemsViaArray(new ItemBase.ItemName[0]);
 		BuyNotificator.Reset();
