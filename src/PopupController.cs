@@ -92,10 +92,10 @@ public class PopupController : MonoBehaviour
 		if(action == ButtonActionType.ResurrectSoldier)
 		{
 			// The debrief that asked is the screen with the soldier to revive.
-			Object debrief = FindObjectOfType(System.Type.GetType("InGameDebrief"));
+			InGameDebrief debrief = FindObjectOfType<InGameDebrief>();
 			if(debrief != null)
 			{
-				((MonoBehaviour)debrief).gameObject.SendMessage("ResurrectSelectedSoldier");
+				debrief.ResurrectSelectedSoldier();
 			}
 		}
 		
