@@ -5,11 +5,14 @@ using UnityEngine;
 /// It checks the level's primary objectives (PrimaryMissions) and bonus objectives
 /// (SecondaryMissions) while the level is on: when every primary one is done the mission is won,
 /// when no soldier is left standing it is lost. Either way play stops, the result goes to
-/// LevelStatics and the debrief is loaded debriefLoadTime seconds later.
+/// LevelStatics and the debrief (InGameDebrief, debriefPrefab) comes up over the level
+/// debriefLoadTime seconds later: it reads the level's number from its Settings and the level's
+/// name for the chapter that follows.
 /// </summary>
 public class LevelEndCheck : MonoBehaviour
 {
 	public float debriefLoadTime = 5.0f;
+	public Transform debriefPrefab;
 
 	/// <summary>
 	/// Seconds to hold out in a Survive mission; the HUD's mission timer counts them down.
@@ -108,7 +111,7 @@ public class LevelEndCheck : MonoBehaviour
 
 	private void LoadDebrief()
 	{
-		Application.LoadLevel("Debrief");
+		Instantiate(debriefPrefab);
 	}
 
 	public bool IsLevelEnded()

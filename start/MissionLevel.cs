@@ -42,7 +42,7 @@ public class MissionLevel
         m.levelEnd = Box("LevelEnd", null, new Vector3(0f, 1f, 80f), new Vector3(8f, 2f, 8f));
         m.levelEnd.tag = "LevelEnd";
         m.levelEnd.collider.isTrigger = true;
-        m.levelEnd.AddComponent<LevelEndCheck>();
+        m.levelEnd.AddComponent<LevelEndCheck>().debriefPrefab = DebriefScreen.Prefab();
 
         m.ambient = new GameObject("Ambient", typeof(AudioSource));
         m.ambient.tag = "Ambient";

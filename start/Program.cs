@@ -9,12 +9,11 @@ using UnityEngine;
 /// it), "Fire" right-clicks it (the selected special weapon), "Wait" does nothing. Then it plays
 /// on until the level ends (at most 20 seconds more). Every second it prints the HUD's state, the
 /// lead soldier's position, the ammunition, the command points and the enemy's hit points, and
-/// how the level ended.
+/// how the level ended; then the debrief's count of command points.
 /// </summary>
 public static class Program
 {
     static MissionLevel level;
-    static bool debriefLoaded;
 
     public static int Main(string[] args)
     {
@@ -22,7 +21,6 @@ public static class Program
         PlayerInventory.AddAmount(ItemBase.ItemName.Grenade, 2);
         PlayerInventory.AddAmount(ItemBase.ItemName.Bazooka, 1);
         PlayerInventory.AddAmount(ItemBase.ItemName.AirStrike, 1);
-        Host.levelLoaders["Debrief"] = () => debriefLoaded = true;
         level = MissionLevel.Build(1);
         Host.Frames(10);
         level.cameraFollow.SetCameraBounds();
@@ -52,9 +50,15 @@ public static class Program
                 Second();
             }
         }
-        for (int i = 0; i < 20 && !debriefLoaded; i++)
+        for (int i = 0; i < 20 && !DebriefShown(); i++)
         {
             Second();
+        }
+        if (DebriefShown())
+        {
+            Host.Seconds(8f);
+            Console.WriteLine("debrief: mission total " + GameObject.Find("MissionTotalScoreText").GetComponent<SpriteText>().Text
+                + " CP, command points " + CommandPoints.GetCommandPoints());
         }
         if (Host.lastException != null)
         {
@@ -82,9 +86,14 @@ public static class Program
         {
             Console.WriteLine("level ended: " + (LevelStatics.isMissionPlayedSuccessfully ? "mission accomplished" : "mission failed"));
         }
-        if (debriefLoaded)
+        if (DebriefShown())
         {
-            Console.WriteLine("debrief loaded");
+            Console.WriteLine("debrief shown");
         }
+    }
+
+    static bool DebriefShown()
+    {
+        return UnityEngine.Object.FindObjectOfType<InGameDebrief>() != null;
     }
 }
