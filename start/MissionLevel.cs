@@ -87,9 +87,97 @@ public class MissionLevel
         m.soldierShoot.coverYell = Prefab("CoverYell", typeof(AudioSource));
         m.features.AddComponent<CountAreaDamage>();
         m.features.AddComponent<Map>();
+        SupplyDrops(m.features);
 
         m.hud = BuildHud(m);
         return m;
+    }
+
+    /// <summary>
+    /// The supply drops on the Features object (Airsupport): for each kind a crate on its parachute
+    /// (Airdrop) that frees an ammunition box or a pickup, and the combination crate (AirdropNew)
+    /// that frees the HQ shop's shopping cart. Each item has an ObjectiveMarkerTracker for the map.
+    /// </summary>
+    public static Airsupport SupplyDrops(GameObject features)
+    {
+        Airsupport airsupport = features.AddComponent<Airsupport>();
+        Type[] effect = { typeof(AudioSource), typeof(ParticleEmitter), typeof(ParticleAnimator), typeof(ParticleRenderer) };
+        Transform puff = Prefab("LandingPuff", effect);
+        Transform splash = Prefab("LandingSplash", effect);
+        Transform pickupEffect = Prefab("PickupEffect", typeof(ParticleEmitter), typeof(ParticleAnimator));
+        GameObject parachute = Prefab("Parachute", typeof(Animation), typeof(MeshRenderer)).gameObject;
+        Func<string, GameObject, GameObject> crate = (name, item) =>
+        {
+            GameObject g = Box(name, null, Vector3.zero, Vector3.one);
+            ((BoxCollider)g.collider).center = new Vector3(0f, 0.5f, 0f);
+            g.AddComponent<Rigidbody>();
+            Airdrop airdrop = g.AddComponent<Airdrop>();
+            airdrop.parachutePrefab = parachute;
+            airdrop.collectibleItemPrefab = item;
+            airdrop.puffPrefab = puff;
+            airdrop.splashPrefab = splash;
+            Host.AddResource("Prefabs/" + name, g);
+            return g;
+        };
+        Func<string, Type, GameObject> pickup = (name, type) =>
+        {
+            GameObject g = Box(name, null, Vector3.zero, new Vector3(1.5f, 1f, 1.5f));
+            g.collider.isTrigger = true;
+            g.AddComponent<MeshRenderer>();
+            Child("Glow", g.transform, Vector3.zero, typeof(ParticleEmitter));
+            Child("ObjectiveMarkerTracker", g.transform, Vector3.zero);
+            g.AddComponent(type);
+            Host.AddResource("Prefabs/" + name, g);
+            return g;
+        };
+        GameObject box = pickup("GrenadeBox", typeof(Ammunition));
+        Ammo(box, Ammunition.AmmunitionType.Grenade, 5, pickupEffect);
+        airsupport.AirsupportGrenade = crate("AirsupportGrenade", box);
+        box = pickup("RocketBox", typeof(Ammunition));
+        Ammo(box, Ammunition.AmmunitionType.Bazooka, 3, pickupEffect);
+        airsupport.AirsupportBazooka = crate("AirsupportBazooka", box);
+        box = pickup("AirStrikeBox", typeof(Ammunition));
+        Ammo(box, Ammunition.AmmunitionType.AirStrike, 1, pickupEffect);
+        airsupport.airsupportAirStrike = crate("AirsupportAirStrike", box);
+        airsupport.AirsupportMedpack = crate("AirsupportMedpack", Pickup(pickup("Medipack", typeof(Drop)), ItemBase.ItemName.Medipack, "NOTIFICATION_MEDIPACK", pickupEffect));
+        airsupport.airsupportSpeedBoost = crate("AirsupportSpeedBoost", Pickup(pickup("SpeedBoost", typeof(Drop)), ItemBase.ItemName.SpeedBoost, "NOTIFICATION_SPEED_BOOST", pickupEffect));
+
+        GameObject combination = Box("CombinationCrate", null, Vector3.zero, Vector3.one);
+        ((BoxCollider)combination.collider).center = new Vector3(0f, 0.5f, 0f);
+        combination.AddComponent<Rigidbody>();
+        AirdropNew crateNew = combination.AddComponent<AirdropNew>();
+        crateNew.puffPrefab = puff;
+        crateNew.splashPrefab = splash;
+        crateNew.parachute = Child("Parachute", combination.transform, new Vector3(0f, 13f, 0f), typeof(Animation), typeof(MeshRenderer));
+        crateNew.item = Box("SupplyCrate", combination.transform, Vector3.zero, new Vector3(1.5f, 1f, 1.5f));
+        crateNew.item.collider.isTrigger = true;
+        crateNew.item.AddComponent<MeshRenderer>();
+        AirdropItem supplies = crateNew.item.AddComponent<AirdropItem>();
+        supplies.effect = pickupEffect;
+        supplies.collectedAudio = new AudioClip { name = "SupplyCollected" };
+        crateNew.particleEffect = Child("Smoke", crateNew.item.transform, Vector3.zero, typeof(ParticleSystem));
+        Host.AddResource("Prefabs/CombinationCrate", combination);
+        airsupport.combinationDrop = combination;
+        return airsupport;
+    }
+
+    static GameObject Pickup(GameObject box, ItemBase.ItemName item, string textKey, Transform effect)
+    {
+        Drop drop = box.GetComponent<Drop>();
+        drop.item = item;
+        drop.notificationTextKey = textKey;
+        drop.effectPrefab = effect;
+        drop.collectedAudio = new AudioClip { name = box.name + "Collected" };
+        return box;
+    }
+
+    static void Ammo(GameObject box, Ammunition.AmmunitionType type, int count, Transform effect)
+    {
+        Ammunition ammunition = box.GetComponent<Ammunition>();
+        ammunition.ammunitionType = type;
+        ammunition.ammunitionCount = count;
+        ammunition.effectPrefab = effect;
+        ammunition.collectedAudio = new AudioClip { name = box.name + "Collected" };
     }
 
     /// <summary>A soldier of the squad with his rank badge, health bar, healing sparkle and barrel camera.</summary>
