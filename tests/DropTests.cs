@@ -160,6 +160,7 @@ public class DropTests
     {
         Host.Reset();
         MenuProperties.nextMissionIsZombie = true;
+        Random.seed = 7;
         LevelStatics.isLevelGameOn = true;
         GameObject settings = new GameObject("Settings");
         settings.tag = "Settings";
@@ -192,26 +193,33 @@ public class DropTests
         check.airDropPoints = new[] { new GameObject("DropPoint").transform };
         check.airDropInterval = 1f;
 
-        Host.Seconds(1.5f);
-        Assert.Single(Object.FindObjectsOfType<Airdrop>());
-        Assert.Equal(1, markers.transform.childCount);
-        Host.Seconds(7f);
-        // The one slot is taken: no other drop came down, and the marker sits where the drop is seen.
-        Assert.Empty(Object.FindObjectsOfType<Airdrop>());
-        Transform tracker = GameObject.Find("ObjectiveMarkerTracker").transform;
-        Vector3 seen = main.camera.WorldToScreenPoint(tracker.position);
-        Vector3 marked = hudCamera.camera.WorldToScreenPoint(markers.transform.GetChild(0).position);
-        Assert.Equal(seen.x, marked.x, 1);
-        Assert.Equal(seen.y, marked.y, 1);
+        try
+        {
+            Host.Seconds(1.5f);
+            Assert.Single(Object.FindObjectsOfType<Airdrop>());
+            Assert.Equal(1, markers.transform.childCount);
+            Host.Seconds(7f);
+            // The one slot is taken: no other drop came down, and the marker sits where the drop is seen.
+            Assert.Empty(Object.FindObjectsOfType<Airdrop>());
+            Transform tracker = GameObject.Find("ObjectiveMarkerTracker").transform;
+            Vector3 seen = main.camera.WorldToScreenPoint(tracker.position);
+            Vector3 marked = hudCamera.camera.WorldToScreenPoint(markers.transform.GetChild(0).position);
+            Assert.Equal(seen.x, marked.x, 1);
+            Assert.Equal(seen.y, marked.y, 1);
 
-        soldier.transform.position = tracker.parent.position;
-        Host.Frames(2);
-        Assert.Equal(0, markers.transform.childCount);
-        Host.Seconds(1f);
-        Assert.Single(Object.FindObjectsOfType<Airdrop>());
-        Assert.Equal(1, markers.transform.childCount);
-        Assert.Null(Host.lastException);
-        MenuProperties.nextMissionIsZombie = false;
+            soldier.transform.position = tracker.parent.position;
+            Host.Frames(2);
+            Assert.Equal(0, markers.transform.childCount);
+            Host.Seconds(1f);
+            Assert.Single(Object.FindObjectsOfType<Airdrop>());
+            Assert.Equal(1, markers.transform.childCount);
+            Assert.Null(Host.lastException);
+        }
+        finally
+        {
+            MenuProperties.nextMissionIsZombie = false;
+            LevelStatics.isLevelGameOn = false;
+        }
     }
 
     [Fact]
