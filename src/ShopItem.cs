@@ -73,6 +73,11 @@ public class ShopItem : ItemBase
 		return cps >= price.cpPrice && medals >= price.medalPrice;
 	}
 
+	public string GetDescriptionKey()
+	{
+		return descriptionKey;
+	}
+
 	public string GetDLClink()
 	{
 		return dlcLink;

@@ -87,6 +87,12 @@ public class MissionLevel
         m.soldierShoot.coverYell = Prefab("CoverYell", typeof(AudioSource));
         m.features.AddComponent<CountAreaDamage>();
         m.features.AddComponent<Map>();
+        // The support that the HQ shop calls in: paratroopers and a supply crate over the squad.
+        m.features.AddComponent<SoldierSeparator>();
+        Transform paratrooper = Prefab("Paratrooper");
+        paratrooper.tag = "SoldierParatrooper";
+        m.features.AddComponent<Paratroopers>().paratrooperPrefab = paratrooper;
+        m.features.AddComponent<Airsupport>().combinationDrop = Crate();
 
         m.hud = BuildHud(m);
         return m;
@@ -154,12 +160,18 @@ public class MissionLevel
         hud.tag = "InGameButtons";
         hud.transform.position = new Vector3(0f, -1000f, 0f);
         GameObject pause = Child("PauseMenu", hud.transform, Vector3.zero, typeof(InGameMenuNew));
+        BuildShop(pause.GetComponent<InGameMenuNew>(), pause.AddComponent<PauseMenu>(), m.hudCamera);
         GameObject map = Child("MapMenu", hud.transform, Vector3.zero, typeof(UIActionBtn));
         InGameMapMenu mapMenu = map.AddComponent<InGameMapMenu>();
         Wire(mapMenu, map.transform, m.hudCamera);
         Child("Indicator", mapMenu.firstMainObjectiveText, Vector3.zero, typeof(MeshRenderer));
         Child("Indicator", mapMenu.firstBonusObjectiveText, Vector3.zero, typeof(MeshRenderer));
         mapMenu.mapTextureTransform.gameObject.AddComponent<BoxCollider>();
+        mapMenu.backHighLight.renderer.enabled = false;
+        mapMenu.intelPackText.parent = Button("IntelPackButton", map.transform, mapMenu, "IntelPackButton").transform;
+        Button("IntelPackInfoButton", map.transform, mapMenu, "IntelPackInfoButton");
+        Button("OptionsButton", map.transform, mapMenu, "OpenOptions");
+        Button("BackButton", map.transform, mapMenu, "CloseMapButton");
         Child("ObjectMarkers", hud.transform, Vector3.zero, typeof(MapMarkerSpawner));
         // The menus take their shown positions before the HUD hides them.
         m.buttons = hud.AddComponent<InGameButtonsNew>();
@@ -168,6 +180,14 @@ public class MissionLevel
         m.buttons.pauseMenuAdapter = Adapter(pause);
         m.buttons.mapMenuAdapter = Adapter(map);
         Wire(m.buttons, hud.transform, m.hudCamera);
+        Transform[] hudButtons = { m.buttons.hqButton, m.buttons.mapButton, m.buttons.grenadeButton, m.buttons.bazookaButton, m.buttons.airstrikeButton };
+        string[] clicks = { "HqButtonClicked", "MapButtonClicked", "GranadeButtonClicked", "BazookaButtonClicked", "AirStrikeButtonClicked" };
+        for (int i = 0; i < hudButtons.Length; i++)
+        {
+            hudButtons[i].GetComponent<UIButton>().scriptWithMethodToInvoke = m.buttons;
+            hudButtons[i].GetComponent<UIButton>().methodToInvoke = clicks[i];
+        }
+        Child("HQReminder", m.buttons.hqButton, Vector3.zero, typeof(MeshRenderer), typeof(HQReminder));
         // The weapon buttons sit at the bottom right of the HUD camera's view.
         m.buttons.grenadeButton.localPosition = new Vector3(6f, -4f, 0f);
         m.buttons.bazookaButton.localPosition = new Vector3(7f, -4f, 0f);
@@ -202,6 +222,64 @@ public class MissionLevel
                 : t == typeof(Renderer) ? (object)g.renderer : g.GetComponent<SpriteText>();
             f.SetValue(script, value);
         }
+    }
+
+    /// <summary>
+    /// The HQ shop: a slot for each item it sells (the item, minus and info buttons, the count in
+    /// the cart and the price), the command points, the cart's total, the item's description, the
+    /// buy, back and abandon buttons and the boot camp's highlights.
+    /// </summary>
+    static void BuildShop(InGameMenuNew shop, PauseMenu pauseMenu, Camera renderCamera)
+    {
+        ItemBase.ItemName[] items = { ItemBase.ItemName.Paratrooper, ItemBase.ItemName.Medipack, ItemBase.ItemName.Intelpack,
+            ItemBase.ItemName.Grenade, ItemBase.ItemName.Bazooka, ItemBase.ItemName.AirStrike, ItemBase.ItemName.SpeedBoost };
+        for (int i = 0; i < items.Length; i++)
+        {
+            GameObject slot = Child(items[i] + "Slot", shop.transform, new Vector3(i * 2f - 6f, 1f, 0f));
+            InGameMenuItemButtonNew item = Button("Item", slot.transform, null, "OnClick").gameObject.AddComponent<InGameMenuItemButtonNew>();
+            InGameMenuItemMinusButton minus = Button("Minus", slot.transform, null, "OnClick").gameObject.AddComponent<InGameMenuItemMinusButton>();
+            InGameMenuItemInfoButton info = Button("Info", slot.transform, null, "OnClick").gameObject.AddComponent<InGameMenuItemInfoButton>();
+            item.itemName = minus.itemName = info.itemName = items[i];
+            item.InGameMenu = minus.InGameMenu = info.InGameMenu = shop.transform;
+            item.GetComponent<UIButton>().scriptWithMethodToInvoke = item;
+            minus.GetComponent<UIButton>().scriptWithMethodToInvoke = minus;
+            info.GetComponent<UIButton>().scriptWithMethodToInvoke = info;
+            Child("Count", slot.transform, Vector3.zero, typeof(SpriteText));
+            Child("Price", slot.transform, Vector3.zero, typeof(SpriteText));
+        }
+        Wire(shop, shop.transform, renderCamera);
+        shop.buyButton.GetComponent<UIButton>().scriptWithMethodToInvoke = shop;
+        shop.buyButton.GetComponent<UIButton>().methodToInvoke = "BuyButton";
+        shop.bazookaHighLight.renderer.enabled = shop.buyHighLight.renderer.enabled = shop.backHighLight.renderer.enabled = false;
+        Button("BackButton", shop.transform, shop, "CloseHqButton");
+        Button("AbandonButton", shop.transform, pauseMenu, "AbandonMission");
+        pauseMenu.planeFlybyAudio = new AudioClip { name = "PlaneFlyby" };
+    }
+
+    /// <summary>A button that calls method on script when clicked.</summary>
+    static UIButton Button(string name, Transform parent, MonoBehaviour script, string method)
+    {
+        UIButton button = Child(name, parent, Vector3.zero, typeof(MeshRenderer), typeof(UIActionBtn)).GetComponent<UIButton>();
+        button.scriptWithMethodToInvoke = script;
+        button.methodToInvoke = method;
+        return button;
+    }
+
+    /// <summary>
+    /// The supply crate of the HQ shop: it falls and lands, and the soldier who touches its item
+    /// takes the shopping cart.
+    /// </summary>
+    static GameObject Crate()
+    {
+        GameObject crate = Box("CombinationDrop", null, Vector3.zero, new Vector3(1f, 1f, 1f));
+        crate.AddComponent<Rigidbody>();
+        GameObject item = Box("Item", crate.transform, Vector3.zero, new Vector3(2f, 2f, 2f));
+        item.collider.isTrigger = true;
+        AirdropItem airdropItem = item.AddComponent<AirdropItem>();
+        airdropItem.effect = Prefab("PickupEffect");
+        airdropItem.collectedAudio = new AudioClip { name = "Collected" };
+        Host.AddResource("Prefabs/CombinationDrop", crate);
+        return crate;
     }
 
     /// <summary>The gamepad navigation of a menu, off until the menu opens.</summary>
