@@ -7,8 +7,9 @@ using UnityEngine;
 /// Builds a mission level with the game's own components: the Settings object (LevelSettings,
 /// LevelStart, LevelEndCheck's extraction trigger), an ambient sound, the music, the ground, the
 /// main camera (CameraFollowTarget, AudioListenerMaker, CameraZoom), the Features object
-/// (SoldierMove, SoldierShoot, CountAreaDamage, Map), the squad, an enemy and the HUD
-/// (InGameButtonsNew with its HQ and map menus). Prefabs are templates registered as resources.
+/// (SoldierMove, SoldierShoot, CountAreaDamage, Map, and the support of the HQ shop: SoldierSeparator,
+/// Paratroopers, Airsupport), the squad, an enemy and the HUD (InGameButtonsNew with its HQ shop
+/// and map menus and their buttons). Prefabs are templates registered as resources.
 /// </summary>
 public class MissionLevel
 {

@@ -241,4 +241,100 @@ public class HudTests
         Assert.Empty(map.GetSquadMarkers());
         Assert.Null(Host.lastException);
     }
+
+    [Fact]
+    public void MapIsClosedOnTheDriveLevelsAndTheShopRefusesAFullSquad()
+    {
+        MissionLevel m = Level(4);
+        Assert.Equal(UIButton.CONTROL_STATE.DISABLED, m.buttons.mapButton.GetComponent<UIButton>().controlState);
+        Key(KeyCode.Tab);
+        Assert.Equal(InGameButtonsNew.InGameButtonState.ButtonsOnly, m.buttons.GetCurrentState());
+
+        m = Level(1, 2);
+        CommandPoints.SetCommandPoints(100000);
+        Key(KeyCode.Escape);
+        Transform shop = m.buttons.pauseMenu;
+        Click(shop, "ParatrooperSlot/Item");
+        Assert.Equal("0", Text(shop.Find("ParatrooperSlot/Count")));
+        m.features.GetComponent<Airsupport>().DisableAirsupport();
+        Host.Seconds(0.6f);
+        Key(KeyCode.Escape);
+        Host.Seconds(0.6f);
+        Key(KeyCode.Escape);
+        Click(shop, "GrenadeSlot/Item");
+        Assert.Equal("0", Text(shop.Find("GrenadeSlot/Count")));
+        Click(shop, "IntelpackSlot/Item");
+        Assert.Equal("1", Text(shop.Find("IntelpackSlot/Count")));
+        Assert.Null(Host.lastException);
+    }
+
+    [Fact]
+    public void BootCampShopWaitsForTheTutorialAndLeadsThroughBazookaBuyBack()
+    {
+        string bootCamp = GameSettings.bootCampSceneName;
+        GameSettings.bootCampSceneName = "Level1";
+        try
+        {
+            MissionLevel m = Level();
+            CommandPoints.SetCommandPoints(10000);
+            InGameMenuNew shop = m.buttons.pauseMenu.GetComponent<InGameMenuNew>();
+            Key(KeyCode.Escape);
+            Assert.False(Click(shop.transform, "BazookaSlot/Item"));
+            Assert.False(Click(shop.transform, "buyButton"));
+            shop.BootCampEnableButtons();
+            shop.StartBazookaAnimation();
+            Host.Seconds(0.3f);
+            Assert.True(shop.bazookaHighLight.renderer.enabled);
+            Assert.True(shop.bazookaHighLight.renderer.material.color.a > 0f);
+            Assert.True(Click(shop.transform, "BazookaSlot/Item"));
+            Assert.True(shop.buyHighLight.renderer.enabled && !shop.bazookaHighLight.renderer.enabled);
+            Assert.True(Click(shop.transform, "buyButton"));
+            Assert.Equal(6000, CommandPoints.GetCommandPoints());
+            Assert.True(shop.backHighLight.renderer.enabled && !shop.buyHighLight.renderer.enabled);
+            shop.StopBackAnimation();
+            Assert.False(shop.backHighLight.renderer.enabled);
+        }
+        finally
+        {
+            GameSettings.bootCampSceneName = bootCamp;
+        }
+    }
+
+    [Fact]
+    public void ZombiePauseMenuAndTheTutorialHandStopUnderTheMenus()
+    {
+        Host.Reset();
+        PauseGame.Unpause();
+        MenuProperties.nextMissionIsZombie = true;
+        MissionLevel m = MissionLevel.Build(8);
+        m.buttons.pauseMenu = null;
+        GameObject zombie = new GameObject("ZombiPauseMenu", typeof(ZombiePauseMenuNew));
+        zombie.transform.parent = m.hud.transform;
+        m.buttons.zombiePauseMenuAdapter = zombie.AddComponent<TransitioningMenuAdapter>();
+        GameObject hand = new GameObject("Hand", typeof(TutorialHand));
+        hand.tag = "TutorialHand";
+        m.buttons.SetTutorialTextBox(new GameObject("TextBox").transform);
+        Host.Seconds(2.2f);
+        Vector3 hidden = zombie.transform.position;
+        Assert.NotEqual(0f, hand.transform.position.y);
+
+        Key(KeyCode.Escape);
+        Assert.Equal(InGameButtonsNew.InGameButtonState.ZombiePauseMenu, m.buttons.GetCurrentState());
+        Assert.True(PauseGame.IsPaused() && m.buttons.zombiePauseMenuAdapter.enabled);
+        Host.Seconds(0.6f);
+        Assert.Equal(hidden + new Vector3(0f, 250f, 0f), zombie.transform.position);
+        Vector3 handPaused = hand.transform.position;
+        Host.Seconds(0.3f);
+        Assert.Equal(handPaused, hand.transform.position);
+        Key(KeyCode.Escape);
+        Assert.Equal(InGameButtonsNew.InGameButtonState.ButtonsOnly, m.buttons.GetCurrentState());
+        Assert.False(PauseGame.IsPaused() || m.buttons.zombiePauseMenuAdapter.enabled);
+        Host.Seconds(0.6f);
+        Assert.Equal(hidden, zombie.transform.position);
+        handPaused = hand.transform.position;
+        Host.Seconds(0.2f);
+        Assert.NotEqual(handPaused, hand.transform.position);
+        Assert.Null(Host.lastException);
+        MenuProperties.nextMissionIsZombie = false;
+    }
 }
