@@ -3,8 +3,9 @@ using UnityEngine;
 /// <summary>
 /// A grenade, a bazooka rocket or an air strike shell: once isMoving is set it flies along its
 /// forward axis and explodes when it comes down to moveToYPosition, when it has reached the point
-/// it was launched at, or when its flight time runs out, hitting everything within its radius
-/// through the Features object's CountAreaDamage.
+/// it was launched at, or when its flight time runs out (a grenade thrown by hand, pushed through
+/// its Rigidbody, where it lands), hitting everything within its radius through the Features
+/// object's CountAreaDamage.
 /// </summary>
 public class AreaDamage : MonoBehaviour
 {
@@ -30,6 +31,7 @@ public class AreaDamage : MonoBehaviour
 	private bool useNoSandExplosion = false;
 	private float flightTime;
 	private float flightDistance = Mathf.Infinity;
+	private bool isExploded = false;
 
 	/// <summary>
 	/// Spawns the projectile at from, aimed at target, and sends it off at once: it explodes at
@@ -92,9 +94,22 @@ public class AreaDamage : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// A grenade thrown by hand (given a push on its Rigidbody instead of launched) explodes where it
+	/// lands: at the first thing it hits other than its thrower.
+	/// </summary>
+	void OnCollisionEnter(Collision collision)
+	{
+		if(!isMoving && !isExploded && rigidbody != null && (shooter == null || collision.transform.root != shooter.root))
+		{
+			Explode();
+		}
+	}
+
 	private void Explode()
 	{
 		isMoving = false;
+		isExploded = true;
 		GameObject features = GameObject.FindGameObjectWithTag("Features");
 		if(features != null)
 		{

@@ -95,7 +95,9 @@ public class CharacterBase : Health
 		}
 		if(navAgent != null)
 		{
-			navAgent.speed = GetMoveSpeed();
+			// The agent walks only while the character is moving: clearing isMoving halts him where
+			// he is (an enemy stopping to fire or throw, a civilian close enough to the one he follows).
+			navAgent.speed = isMoving ? GetMoveSpeed() : 0.0f;
 			// The walk ends when the agent has come within its stopping distance of the target.
 			if(isMoving && !navAgent.pathPending && navAgent.remainingDistance <= navAgent.stoppingDistance + 0.1f)
 			{
