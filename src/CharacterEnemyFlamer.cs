@@ -43,6 +43,7 @@ public class CharacterEnemyFlamer : CharacterEnemy
 
     private Transform flamePoint;
     private Transform flame;
+    private IEnumerator waitToExplode;
 
     /// <summary>
     /// Speed scaling runs before base.Start so the base setup sees the scaled astarSpeed values.
@@ -499,9 +500,8 @@ public class CharacterEnemyFlamer : CharacterEnemy
             // this from happening twice.
             if(isExploded == false)
             {
-                // The string form of StopCoroutine only stops coroutines started with the string
-                // overload, and WaitToExplode is started with the IEnumerator form.
-                StopCoroutine("WaitToExplode");
+                // WaitToExplode is stopped through the enumerator it was started with.
+                StopCoroutine(waitToExplode);
                 Explosion(false);
             }
         }
@@ -557,7 +557,8 @@ public class CharacterEnemyFlamer : CharacterEnemy
 
     public void LateFlamerExplosion(bool useCharacterCemetary,float seconds)
     {
-        StartCoroutine(WaitToExplode(seconds, useCharacterCemetary));
+        waitToExplode = WaitToExplode(seconds, useCharacterCemetary);
+        StartCoroutine(waitToExplode);
     }
     private IEnumerator WaitToExplode(float seconds, bool useCharacterCemetary)
     {

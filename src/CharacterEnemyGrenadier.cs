@@ -7,12 +7,9 @@ using System.Collections;
 /// again.
 /// </summary>
 [AddComponentMenu("Troopers/Enemy/CharacterEnemyGrenadier")]
-public class CharacterEnemyGrenadier : CharacterEnemy 
+public class CharacterEnemyGrenadier : CharacterEnemySuicide 
 {
-    private Transform suicideTarget;
-    public float suicidePathfindingCooldown = 1f;
     private float suicidePathfindingCooldownCounter;
-    private bool suicideCharge;
 
     private float throwDistance = 35f;
     private bool isThrowGrenade;
@@ -23,7 +20,6 @@ public class CharacterEnemyGrenadier : CharacterEnemy
 
     public  Transform grenadeInHand;
     public  Transform grenade;
-    public  bool      isExploded;
     public Transform throwAudioPosition;
     public AudioClip[] throwAudioClips;
     private float throwAudioOriginalVolume = 0f;
@@ -247,15 +243,6 @@ public class CharacterEnemyGrenadier : CharacterEnemy
     private void SuicidePathfindingCooldownCounter()
     {
         suicidePathfindingCooldownCounter -= Time.deltaTime;
-    }
-
-    /// <summary>
-    /// Lets other code aim the grenadier; the next Update starts the charge.
-    /// </summary>
-    public void SetSuicideTargetAndCharge(Transform target)
-    {
-        suicideTarget = target;
-        suicideCharge = true;
     }
 
     private void ObserveTargets()
