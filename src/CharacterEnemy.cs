@@ -500,6 +500,17 @@ public class CharacterEnemy : CharacterBase
 	}
 	
 	/// <summary>
+	/// The soldier who made the kill earns this enemy's XP.
+	/// </summary>
+	protected override void Die(Transform killer){
+		base.Die(killer);
+		SoldierStatics statics = killer != null ? killer.GetComponent<SoldierStatics>() : null;
+		if(statics != null){
+			statics.AddXP(GetXPValue());
+		}
+	}
+	
+	/// <summary>
 	/// The next checkpoint is activated first, so currentCheckPointIndex points at the new
 	/// destination.
 	/// </summary>

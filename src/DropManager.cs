@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Decides what a fallen enemy leaves behind: one of the pickups with chance dropChance, each kind
-/// alike, otherwise nothing.
+/// Decides what a fallen enemy that may drop (CharacterEnemy.InitDrop) leaves behind: with chance
+/// dropChance one of the pickups, each kind alike, otherwise nothing.
 /// </summary>
 public static class DropManager
 {

@@ -1,21 +1,25 @@
 using UnityEngine;
 
 /// <summary>
-/// The pickups a fallen enemy can leave, on the Features object: a prefab for each kind.
+/// The pickups a fallen enemy can leave, on the Features object: an ammunition pickup prefab
+/// (Ammunition) for each kind.
 /// </summary>
 public class DropTypes : MonoBehaviour
 {
+	/// <summary>
+	/// The kinds follow the ammunition that pickups carry (Ammunition.AmmunitionType); _NONE is no drop.
+	/// </summary>
 	public enum DropType
 	{
 		_NONE,
 		Grenade,
 		Bazooka,
-		Medipack
+		AirStrike
 	}
 
 	public Transform grenadeDrop;
 	public Transform bazookaDrop;
-	public Transform medipackDrop;
+	public Transform airStrikeDrop;
 
 	public Transform GetDropPrefab(DropTypes.DropType type)
 	{
@@ -23,7 +27,7 @@ public class DropTypes : MonoBehaviour
 		{
 		case DropType.Grenade: return grenadeDrop;
 		case DropType.Bazooka: return bazookaDrop;
-		case DropType.Medipack: return medipackDrop;
+		case DropType.AirStrike: return airStrikeDrop;
 		}
 		return null;
 	}

@@ -72,10 +72,10 @@ public static class GameSettings
 	public static int camoCommandPointsBonusValue = 500;
 	public static int resurrectionPriceInCP = 2000;
 
-	/// <summary>Factors on the enemies' observe radii and distance from the squad's camouflage.</summary>
-	public static float camoObserveShortRadiusFactor = 1f;
-	public static float camoObserveLongRadiusFactor = 1f;
-	public static float camoObserveDistanceFactor = 1f;
+	/// <summary>Factors on the enemies' observe radii and distance: the squad's camouflage lets enemies notice it only at this share of them.</summary>
+	public static float camoObserveShortRadiusFactor = 0.9f;
+	public static float camoObserveLongRadiusFactor = 0.9f;
+	public static float camoObserveDistanceFactor = 0.9f;
 
 	/// <summary>Enemy values by difficulty: easy is 1 star, hard 3 or 4, hardcore 5 (with the Humvee set when a humvee is in the level).</summary>
 	public static int enemyMaxShootCountEasy = -1;

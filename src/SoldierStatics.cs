@@ -35,6 +35,19 @@ public class SoldierStatics : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// Adds experience points to the soldier's record, for the debrief's ranks (a paratrooper has
+	/// no record).
+	/// </summary>
+	public void AddXP(int xp)
+	{
+		int index = GetSquadIndex();
+		if(index >= 0)
+		{
+			SoldierStorage.activeSoldiers[index].xp += xp;
+		}
+	}
+
 	private int GetSquadIndex()
 	{
 		SoldierStorage.SoldierData[] soldiers = SoldierStorage.activeSoldiers;
