@@ -119,7 +119,7 @@ public class MissionLevel
         return soldier;
     }
 
-    /// <summary>An enemy rifleman with his click collider, attack marker, blink and health bar.</summary>
+    /// <summary>An enemy rifleman, on the watch, with his click collider, attack marker, blink and health bar.</summary>
     public static CharacterEnemy Enemy(string name, Vector3 position)
     {
         GameObject g = Box(name, null, position, new Vector3(1f, 2f, 1f));
@@ -127,7 +127,8 @@ public class MissionLevel
         g.tag = "Enemy";
         g.AddComponent<Animation>();
         g.AddComponent<NavMeshAgent>();
-        CharacterEnemy enemy = g.AddComponent<CharacterEnemy>();
+        CharacterEnemy enemy = g.AddComponent<CharacterEnemyNormal>();
+        enemy.isObserving = true;
         enemy.isAutoShootingOn = true;
         enemy.bulletPrefab = Prefab("EnemyBullet", typeof(BulletHit));
         GameObject click = Box("EnemyCollider", g.transform, position + new Vector3(0f, 1.5f, 0f), new Vector3(2f, 3f, 2f));
