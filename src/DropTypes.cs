@@ -21,6 +21,15 @@ public class DropTypes : MonoBehaviour
 	public Transform bazookaDrop;
 	public Transform airStrikeDrop;
 
+	void Start()
+	{
+		// The level's drop table lets each of its enemies leave a pickup when it falls.
+		foreach(CharacterEnemy enemy in FindObjectsOfType(typeof(CharacterEnemy)))
+		{
+			enemy.InitDrop(true);
+		}
+	}
+
 	public Transform GetDropPrefab(DropTypes.DropType type)
 	{
 		switch(type)

@@ -94,7 +94,6 @@ public class EnemyTests
             CharacterEnemyNormal e = Enemy<CharacterEnemyNormal>("E", V(10f, 20f), 0f);
             CharacterEnemyNormal ally = Enemy<CharacterEnemyNormal>("Ally", V(14f, 26f), 0f);
             e.hitPoints = 25f;
-            e.InitDrop(true);
             Host.Seconds(2f);
             Assert.True(spotter.isShooting && spotter.GetSeesEnemy() && Facing(spotter, s) < 1f && s.hitPoints < 500f);
             Assert.False(e.isShooting || ally.isShooting);
