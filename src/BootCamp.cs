@@ -203,6 +203,9 @@ public class BootCamp : MonoBehaviour {
 		yield return new WaitForSeconds(seconds);
 		
 		tutorialTextBox.transform.localPosition = new Vector3(0.0f, 0.0f, 62.0f) + hidePos;
+
+		// With its text box in place the tutorial begins.
+		ActivateTutorialMovePoint();
 	}
 
 	private void ActivateTutorialText () {

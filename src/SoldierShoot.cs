@@ -276,8 +276,8 @@ public class SoldierShoot : MonoBehaviour
 		
 		// Every input below is ignored while the level is not running, while the game is paused,
 		// during a command lock, or when there is no main camera. In that case the else branch at
-		// the end hides a visible meter.
-		if(LevelStatics.isLevelGameOn && !PauseGame.IsPaused() && canTakeNextCommand && LevelStatics.myMainCamera != null && useSoldierShoot)
+		// the end hides a visible meter. With useSoldierShoot off only normal fire is held back.
+		if(LevelStatics.isLevelGameOn && !PauseGame.IsPaused() && canTakeNextCommand && LevelStatics.myMainCamera != null)
 		{
 			//change weapon in current level
 			if(activeAmmunition == Ammunition.AmmunitionType.None)
@@ -832,7 +832,7 @@ public class SoldierShoot : MonoBehaviour
 				}
 				else
 				{
-					if(GameSettings.IsAllowableTouchPosition(myTouches[0].position.x, myTouches[0].position.y))
+					if(useSoldierShoot && GameSettings.IsAllowableTouchPosition(myTouches[0].position.x, myTouches[0].position.y))
 					{
 						RaycastHit hit = new RaycastHit();
 						Ray ray = LevelStatics.myMainCamera.ScreenPointToRay(myTouches[0].position);
@@ -863,7 +863,7 @@ public class SoldierShoot : MonoBehaviour
 		if(Input.GetMouseButtonUp(0))
 		{
 			
-			if(GameSettings.IsAllowableTouchPosition(Input.mousePosition.x, Input.mousePosition.y))
+			if(useSoldierShoot && GameSettings.IsAllowableTouchPosition(Input.mousePosition.x, Input.mousePosition.y))
 			{
 				RaycastHit hit = new RaycastHit();
 				Ray ray = LevelStatics.myMainCamera.ScreenPointToRay(Input.mousePosition);
@@ -905,7 +905,7 @@ public class SoldierShoot : MonoBehaviour
 
 			}
 		}
-		else if(Mathf.Abs(Input.GetAxis("RStickX")) > 0.5f || Mathf.Abs(Input.GetAxis("RStickY")) > 0.5f)
+		else if(useSoldierShoot && (Mathf.Abs(Input.GetAxis("RStickX")) > 0.5f || Mathf.Abs(Input.GetAxis("RStickY")) > 0.5f))
 		{
 
 			if(soldiers.Length > 0)
