@@ -23,11 +23,14 @@ public class MissionLevel
     public InGameButtonsNew buttons;
     public Camera hudCamera;
 
-    /// <summary>Builds the level: levelNumber picks its music and objectives; the squad stands at the origin.</summary>
-    public static MissionLevel Build(int levelNumber, int squadSize = 3)
+    /// <summary>
+    /// Builds the level: levelNumber picks its music and objectives, levelName (default "Level" +
+    /// levelNumber) is the scene's name; the squad stands at the origin.
+    /// </summary>
+    public static MissionLevel Build(int levelNumber, int squadSize = 3, string levelName = null)
     {
         MissionLevel m = new MissionLevel();
-        Application.LoadLevel("Level" + levelNumber);
+        Application.LoadLevel(levelName ?? "Level" + levelNumber);
 
         GameObject ground = Box("LevelGround", null, new Vector3(0f, -0.5f, 0f), new Vector3(1000f, 1f, 1000f));
         ground.tag = "Terrain";
@@ -261,7 +264,9 @@ public class MissionLevel
         Button("IntelPackInfoButton", map.transform, mapMenu, "IntelPackInfoButton");
         Button("OptionsButton", map.transform, mapMenu, "OpenOptions");
         Button("BackButton", map.transform, mapMenu, "CloseMapButton");
-        Child("ObjectMarkers", hud.transform, Vector3.zero, typeof(MapMarkerSpawner));
+        MapMarkerSpawner markers = Child("ObjectMarkers", hud.transform, Vector3.zero, typeof(MapMarkerSpawner)).GetComponent<MapMarkerSpawner>();
+        markers.extractionMarkerPrefab = Prefab("ExtractionMarker", typeof(MeshRenderer));
+        markers.hudCamera = m.hudCamera;
         // The menus take their shown positions before the HUD hides them.
         m.buttons = hud.AddComponent<InGameButtonsNew>();
         m.buttons.pauseMenu = pause.transform;
@@ -378,7 +383,7 @@ public class MissionLevel
         return g.transform;
     }
 
-    static GameObject Child(string name, Transform parent, Vector3 localPosition, params Type[] components)
+    public static GameObject Child(string name, Transform parent, Vector3 localPosition, params Type[] components)
     {
         GameObject g = new GameObject(name, components);
         g.transform.parent = parent;
@@ -386,7 +391,7 @@ public class MissionLevel
         return g;
     }
 
-    static GameObject Box(string name, Transform parent, Vector3 position, Vector3 size)
+    public static GameObject Box(string name, Transform parent, Vector3 position, Vector3 size)
     {
         GameObject g = new GameObject(name);
         g.transform.parent = parent;
