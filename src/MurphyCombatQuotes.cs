@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// The combat quotes the debrief shows: one for each mission, from the language file
 /// (MURPHY_QUOTE_n), shown once it has been collected in that mission. What was collected is kept
-/// with the player's progress (SaveSystem).
+/// with the player's progress (SaveSystem), which hands it in here.
 /// </summary>
 public static class MurphyCombatQuotes
 {
@@ -17,17 +17,6 @@ public static class MurphyCombatQuotes
 	public static bool IsCollectedMurphyCombatQuote(int level)
 	{
 		return level >= 0 && level < isCollected.Length && isCollected[level];
-	}
-
-	/// <summary>
-	/// The quote of the level was found in the mission; it stays readable in later debriefs.
-	/// </summary>
-	public static void CollectMurphyCombatQuote(int level)
-	{
-		if (level >= 0 && level < isCollected.Length)
-		{
-			isCollected[level] = true;
-		}
 	}
 
 	/// <summary>

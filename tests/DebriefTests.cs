@@ -207,14 +207,13 @@ public class DebriefTests
     }
 
     [Fact]
-    public void CombatQuoteShowsOnceCollectedAndIsKeptInTheSave()
+    public void CombatQuoteShowsWhenTheSaveHoldsItCollected()
     {
         NewGame(0, 2, 0);
         Show(2, 2, true, 1, 1);
         Assert.Equal("FIND THE COMBAT QUOTE IN THIS MISSION TO READ IT HERE.", Text("CombatActualQuote"));
-        MurphyCombatQuotes.CollectMurphyCombatQuote(2);
         SaveSystem.Save();
-        MurphyCombatQuotes.Load(new bool[0]);
+        PlayerPrefs.SetString("CombatQuotes", "0,0,1");
         SaveSystem.Load();
         Show(2, 2, true, 1, 1);
         Assert.Equal("INCOMING FIRE HAS THE RIGHT OF WAY.", Text("CombatActualQuote"));
