@@ -157,7 +157,7 @@ public static class PlayerPurchasedStuff
 		}
 	}
 
-	private static ItemBase.ItemName GetShopItem(ItemType type)
+	public static ItemBase.ItemName GetShopItem(ItemType type)
 	{
 		switch (type)
 		{

@@ -377,7 +377,7 @@ public class SquadLogic : MonoBehaviour {
 
 	void GetIfAvailable(PlayerPurchasedStuff.ItemType itemToGet)
 	{
-		if(PlayerPurchasedStuff.isAvailable(itemToGet))
+		if(PlayerPurchasedStuff.isAvailable(itemToGet) && UseCommandPoints.buyItem(PlayerPurchasedStuff.GetShopItem(itemToGet), false))
 		{
 			PlayerPurchasedStuff.AddItem(itemToGet);
 		}

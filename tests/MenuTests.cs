@@ -309,6 +309,7 @@ public class MenuTests
         s.squad.GetSpecialist(PlayerPurchasedStuff.ItemType.medic);
         Host.Seconds(1.5f);
         Assert.Equal(1, PlayerPurchasedStuff.GetItemCount(PlayerPurchasedStuff.ItemType.medic));
+        Assert.Equal(100000 - UseCommandPoints.getPrice(ItemBase.ItemName.MedicSoldier), CommandPoints.GetCommandPoints());
         Assert.Equal(2, s.slots[3].childCount);
         Assert.Null(GameObject.Find("SpecialistsPrefab(Clone)"));
         Assert.Equal(UIButton.CONTROL_STATE.DISABLED, s.squad.SpecialistButton.controlState);
@@ -328,7 +329,7 @@ public class MenuTests
         tile.itemId = (PlayerPurchasedStuff.ItemType)1;
         tile.Click();
         Assert.Equal(1, Uniforms.GetUniform());
-        Assert.Equal(92000, CommandPoints.GetCommandPoints());
+        Assert.Equal(92000 - UseCommandPoints.getPrice(ItemBase.ItemName.MedicSoldier), CommandPoints.GetCommandPoints());
         Host.Seconds(1.5f);
         Assert.Null(GameObject.Find("UniformsPrefab(Clone)"));
 
