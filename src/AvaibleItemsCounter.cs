@@ -8,7 +8,7 @@ public class AvaibleItemsCounter
 {
 	public int CalculateSpecialists()
 	{
-		return CalculateBuyable(ItemBase.ItemCategory.Specialist);
+		return PlayerPurchasedStuff.IsSpecialistsFull() ? 0 : CalculateBuyable(ItemBase.ItemCategory.Specialist);
 	}
 	
 	public int CalculateUniforms()
@@ -16,13 +16,25 @@ public class AvaibleItemsCounter
 		return CalculateBuyable(ItemBase.ItemCategory.Uniforms);
 	}
 	
+	/// <summary>
+	/// Only the next level of each upgrade line can be bought.
+	/// </summary>
 	public int CalculateUpgrades()
 	{
-		return CalculateBuyable(ItemBase.ItemCategory.Upgrades);
+		int count = 0;
+		for(int i = 1; i < 8; i++)
+		{
+			PlayerUpgrades.Type type = (PlayerUpgrades.Type)i;
+			if(PlayerUpgrades.GetLevel(type) < PlayerUpgrades.MAXLEVEL && IsBuyable(ShopInventory.GetItem(PlayerUpgrades.GetItemBase(type, PlayerUpgrades.GetLevel(type)))))
+			{
+				count++;
+			}
+		}
+		return count;
 	}
 	
 	/// <summary>
-	/// Items of the category that the shop sells and the player can afford.
+	/// Items of the category that the player could buy now.
 	/// </summary>
 	private int CalculateBuyable(ItemBase.ItemCategory category)
 	{
@@ -30,11 +42,20 @@ public class AvaibleItemsCounter
 		ShopItem[] items = ShopInventory.GetItemsOfCategory(category);
 		for(int i = 0; i < items.Length; i++)
 		{
-			if(ShopInventory.CanShopSell(items[i].GetItemName()) && items[i].CanPlayerAfford(CommandPoints.GetCommandPoints(), DogTags.GetDogTags()))
+			if(IsBuyable(items[i]))
 			{
 				count++;
 			}
 		}
 		return count;
+	}
+	
+	/// <summary>
+	/// Not owned yet, not free, sold by the shop and affordable.
+	/// </summary>
+	private bool IsBuyable(ShopItem item)
+	{
+		return !PlayerInventory.DoesPlayerHave(item.GetItemName()) && item.GetPrice().cpPrice + item.GetPrice().medalPrice > 0
+			&& ShopInventory.CanShopSell(item.GetItemName()) && item.CanPlayerAfford(CommandPoints.GetCommandPoints(), DogTags.GetDogTags());
 	}
 }

@@ -88,6 +88,11 @@ public class StateTests
         Assert.Equal(2, BuyNotificator.Save()[1]);
 
         Assert.Equal(20000, BuyNotificator.GetCheapestItemPrice(true));
+        AvaibleItemsCounter counter = new AvaibleItemsCounter();
+        Assert.Equal(0, counter.CalculateUniforms() + counter.CalculateUpgrades() + counter.CalculateSpecialists());
+        CommandPoints.SetCommandPoints(10000000);
+        Assert.Equal(7, counter.CalculateUpgrades());
+        CommandPoints.SetCommandPoints(0);
         PlayerInventory.IncreaseAmountByOne(ItemBase.ItemName.Boots1);
         PlayerInventory.IncreaseAmountByOne(ItemBase.ItemName.Scope1);
         Assert.Equal(40000, BuyNotificator.GetCheapestItemPrice(true));
