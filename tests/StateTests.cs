@@ -107,6 +107,8 @@ public class StateTests
         CommandPoints.SetCommandPoints(12345);
         DogTags.SetDogTags(7);
         PlayerInventory.IncreaseAmountByOne(ItemBase.ItemName.Uniform05);
+        Uniforms.SetUniform(4);
+        PlayerPurchasedStuff.AddItem(PlayerPurchasedStuff.ItemType.medic);
         MenuProperties.SetLevelStars(2, 3);
         MenuProperties.campaignProgress = 5;
         AchievementAgent.IncreaseAndCheck(AchievementAgent.AchievementType.TANK_HUNTER);
@@ -123,6 +125,8 @@ public class StateTests
 
         CommandPoints.SetCommandPoints(0);
         PlayerInventory.SetItems(new ItemBase[0]);
+        Uniforms.SetUniform(0);
+        PlayerPurchasedStuff.Reset();
         MenuProperties.Reset();
         AchievementAgent.ResetData();
         SoldierStorage.Reset();
@@ -135,6 +139,8 @@ public class StateTests
         Assert.Equal(7, DogTags.GetDogTags());
         Assert.True(PlayerInventory.DoesPlayerHave(ItemBase.ItemName.Uniform05));
         Assert.True(ShopInventory.IsItemBought(ItemBase.ItemName.Uniform05));
+        Assert.Equal(4, Uniforms.GetUniform());
+        Assert.Equal(1, PlayerPurchasedStuff.GetItemCount(PlayerPurchasedStuff.ItemType.medic));
         Assert.Equal(3, MenuProperties.GetLevelStars(2));
         Assert.Equal(5, MenuProperties.campaignProgress);
         Assert.Equal(achievements, AchievementAgent.GetData());
