@@ -103,12 +103,14 @@ public static class LevelStatics
 	}
 
 	/// <summary>
-	/// Command points won during the level (at a place in it, raised by yIncrement where they are
-	/// shown) go to the player's.
+	/// Command points won during the level go to the player's, and the amount shows at the place
+	/// in the level where they were won, raised by yIncrement.
 	/// </summary>
 	public static void AddCommandPoints(int amount, Vector3 position, float yIncrement, CommandPoints.CommandPointsType type)
 	{
 		CommandPoints.AddCommandPoints(amount);
+		NotificationManagerNew.AddNotificationMessageToQueue("sametime", new NotificationMessage("+" + Functions.GetSpaceToCPAmount(amount.ToString()),
+			GameSettings.notificationCollectableVisibleTime, position + Vector3.up * yIncrement, false, string.Empty));
 	}
 
 	/// <summary>

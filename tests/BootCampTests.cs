@@ -179,6 +179,7 @@ public class BootCampTests
         Assert.Equal(Task.BuyBazookas, camp.GetTutorialTask());
         Assert.True(tanks[1].GetComponentInChildren<TankTurret>().canShoot);
         Assert.Equal(8000, CommandPoints.GetCommandPoints());
+        Assert.Contains("+5 000", Host.guiLabels);
 
         Transform shop = m.buttons.pauseMenu;
         Key(KeyCode.Escape);
