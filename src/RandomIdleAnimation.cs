@@ -7,7 +7,7 @@ using System.Collections.Generic;
 /// </summary>
 public class RandomIdleAnimation : MonoBehaviour
 {
-	public string[] idleAnimations = new string[] { "shoot_idle" };
+	public string[] idleAnimations = new string[] { "idle", "shoot_idle" };
 	public float minIdleTime = 3f;
 	public float maxIdleTime = 8f;
 	
