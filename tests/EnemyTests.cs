@@ -288,4 +288,47 @@ public class EnemyTests
         Assert.True(GameObject.Find("Troop(Clone)").GetComponent<CharacterEnemyNormal>().isObserving);
         Assert.Null(Host.lastException);
     }
+
+    [Fact]
+    public void GuardFiresAtASoldierThenWalksBackToItsPost()
+    {
+        Scene();
+        var s = Soldier("S", Vector3.zero);
+        CharacterEnemyGuard g = Enemy<CharacterEnemyGuard>("Guard", V(10f, 20f), 200f);
+        g.tag = "EnemyGuard";
+        Host.Seconds(2f);
+        Assert.True(g.isShooting && g.GetSeesEnemy() && Facing(g, s) < 1f && s.hitPoints < 500f);
+        s.HitCharacter(1000f, null, false, Vector3.zero, 0f, 0f, false, CountAreaDamage.DamageType.Normal);
+        Host.Seconds(1f);
+        g.transform.position = V(25f, 30f);
+        Host.Seconds(8f);
+        Assert.True(!g.isShooting && Vector3.Distance(g.transform.position, V(10f, 20f)) < 1.5f);
+        Assert.Null(Host.lastException);
+    }
+
+    [Fact]
+    public void TechnicalTurretTurnsToTheNearestSoldierFiresBurstsAndStopsWhenTheTechnicalDies()
+    {
+        Scene();
+        var near = Soldier("Near", V(12f, 5f));
+        var far = Soldier("Far", V(-20f, 0f));
+        var gone = Soldier("Gone", V(-40f, 5f));
+        GameObject car = Unit("Technical", "Technical", V(0f, 5f), 0f, typeof(Health));
+        TechnicalTurret t = Child("Turret", car.transform, Vector3.up, typeof(TechnicalTurret)).GetComponent<TechnicalTurret>();
+        t.tag = "TechnicalTurret";
+        t.bulletPrefab = MissionLevel.Prefab("EnemyBullet", typeof(BulletHit));
+        Host.Seconds(3f);
+        Assert.True(Facing(t, near) < 5f && near.hitPoints < 500f && far.hitPoints == 500f);
+        foreach (var dead in new[] { near, far })
+        {
+            dead.HitCharacter(1000f, null, false, Vector3.zero, 0f, 0f, false, CountAreaDamage.DamageType.Normal);
+            Host.Seconds(3f);
+            Assert.True(dead == near ? Facing(t, far) < 5f && far.hitPoints < 500f : gone.hitPoints == 500f);
+        }
+        gone.transform.position = V(-20f, 0f);
+        car.GetComponent<Health>().hitPoints = 0f;
+        Host.Seconds(3f);
+        Assert.True(gone.hitPoints == 500f && GameObject.Find("EnemyBullet(Clone)") == null);
+        Assert.Null(Host.lastException);
+    }
 }

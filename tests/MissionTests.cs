@@ -147,9 +147,14 @@ public class MissionTests
         Host.Seconds(1f);
         Assert.True(enemy.hitPoints < 1000f);
 
-        Host.SetKey(KeyCode.Space, true);
-        Host.Frame();
-        Host.SetKey(KeyCode.Space, false);
+        // A quick swipe down orders cover.
+        Vector2 from = new Vector2(Screen.width / 2f, Screen.height / 2f);
+        foreach (var (y, phase) in new[] { (0f, TouchPhase.Began), (-100f, TouchPhase.Moved), (-200f, TouchPhase.Ended) })
+        {
+            Host.touches = new[] { new Touch(0, from + new Vector2(0f, y), phase) };
+            Host.Frame();
+        }
+        Host.touches = new Touch[0];
         Assert.True(System.Array.TrueForAll(m.soldiers, s => s.isCover && !s.isShooting));
         Host.Seconds(1f);
 
