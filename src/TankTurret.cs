@@ -19,11 +19,11 @@ public class TankTurret : MonoBehaviour
 	public float shootingCooldown = 4.0f;
 
 	private List<GameObject> observeTargets = new List<GameObject>();
-	private Transform tank;
+	protected Transform tank;
 	private Health tankHealth;
-	private float shootingCooldownCounter;
+	protected float shootingCooldownCounter;
 
-	void Start()
+	protected virtual void Start()
 	{
 		tank = transform.root;
 		tankHealth = tank.GetComponent<Health>();
@@ -63,13 +63,21 @@ public class TankTurret : MonoBehaviour
 		if(target != null && TurnTowards(target.position, rotationSpeed * Time.deltaTime) <= aimAngle && shootingCooldownCounter <= 0.0f)
 		{
 			shootingCooldownCounter = shootingCooldown;
-			AreaDamage.Launch(shellPrefab, barrel.position, target.position, tank, 1.0f);
+			Fire(target);
 			if(barrel.audio != null)
 			{
 				barrel.audio.volume = GameSettings.audioEffectVolume;
 				barrel.audio.Play();
 			}
 		}
+	}
+
+	/// <summary>
+	/// Fires one round at the target: the tank's gun a shell.
+	/// </summary>
+	protected virtual void Fire(Transform target)
+	{
+		AreaDamage.Launch(shellPrefab, barrel.position, target.position, tank, 1.0f);
 	}
 
 	private Transform NearestTarget()
