@@ -118,6 +118,7 @@ public class SquadLogic : MonoBehaviour {
 		// The 0.2 s delay lets the panel's own out-animation start before it slides away.
 		iTween.MoveTo(SpecialistSelection, iTween.Hash("position", hide2DPosition, "time", hideDuration, "delay", 0.2F));
 		SpecialistSelection.transform.FindChild("Logic").GetComponent<SpecialistsLogic>().AnimateOut();
+		GiveFocusBack(SpecialistSelection);
 		// Destroy waits hideDuration + 0.6 s (1.35 s), past the 0.2 s delay plus 0.75 s move, so
 		// the object is not removed mid-tween.
 		StartCoroutine(DestroySectionAfterDelay(hideDuration + 0.6F, SpecialistSelection));
@@ -126,13 +127,24 @@ public class SquadLogic : MonoBehaviour {
 	void HideUpgradeSelection() {
 		iTween.MoveTo(UpgradeSelection, iTween.Hash("position", hide2DPosition, "time", hideDuration, "delay", 0.2F));
 		UpgradeSelection.GetComponent<UpgradesSelectionUpdater>().AnimateOut();
+		GiveFocusBack(UpgradeSelection);
 		StartCoroutine(DestroySectionAfterDelay(hideDuration + 0.6F, UpgradeSelection));
 	}
 
 	void HideUniformSelection() {
 		iTween.MoveTo(UniformSelection, iTween.Hash("position", hide2DPosition, "time", hideDuration, "delay", 0.2F));
 		UniformSelection.transform.FindChild("Logic").GetComponent<UniformsScript>().AnimateOut();
+		GiveFocusBack(UniformSelection);
 		StartCoroutine(DestroySectionAfterDelay(hideDuration + 0.6F, UniformSelection));
+	}
+
+	/// <summary>
+	/// A closing panel's adapter lets go of the gamepad and the squad screen's takes it back (in
+	/// mouse mode the top bar keeps the adapters off).
+	/// </summary>
+	void GiveFocusBack(GameObject panel) {
+		panel.GetComponent<MenuAdapter>().enabled = false;
+		topBarLogic.squadAdapter.enabled = MenuProperties.isUsingGamepad;
 	}
 
 	IEnumerator Show2DObjectsDelay(float time) {
@@ -216,6 +228,8 @@ public class SquadLogic : MonoBehaviour {
 	}
 
 	void ShowSpecialistSelection() {
+		// Off before the panel is made, so the panel's adapter becomes the current one.
+		topBarLogic.squadAdapter.enabled = false;
 		var specialistSelection = Instantiate(specialistSelectionPrefab) as Transform;
 		specialistSelection.GetComponent<SpecialistsSelectionUpdater>().squadLogic = this;
 		SpecialistSelection = specialistSelection.gameObject;
@@ -224,6 +238,8 @@ public class SquadLogic : MonoBehaviour {
 	}
 
 	void ShowUpgradeSelection() {
+		// Off before the panel is made, so the panel's adapter becomes the current one.
+		topBarLogic.squadAdapter.enabled = false;
 		var upgradeSelection = Instantiate(upgradeSelectionPrefab) as Transform;
 		upgradeSelection.GetComponent<UpgradesSelectionUpdater>().squadLogic = this;
 		UpgradeSelection = upgradeSelection.gameObject;
@@ -235,6 +251,8 @@ public class SquadLogic : MonoBehaviour {
 	}
 
 	void ShowUniformSelection() {
+		// Off before the panel is made, so the panel's adapter becomes the current one.
+		topBarLogic.squadAdapter.enabled = false;
 		var uniformSelection = Instantiate(uniformSelectionPrefab) as Transform;
 		uniformSelection.GetComponent<UniformsRootScript>().squadLogic = this;
 		UniformSelection = uniformSelection.gameObject;

@@ -31,14 +31,14 @@ class MenuScene
 [Collection("engine")]
 public class MenuTests
 {
-    static GameObject Go(string name, Transform parent)
+    internal static GameObject Go(string name, Transform parent)
     {
         GameObject g = new GameObject(name);
         if (parent != null) g.transform.parent = parent;
         return g;
     }
 
-    static T Add<T>(string name, Transform parent) where T : Component
+    internal static T Add<T>(string name, Transform parent) where T : Component
     {
         return Go(name, parent).AddComponent<T>();
     }
@@ -48,7 +48,7 @@ public class MenuTests
         return Add<SpriteText>(name, parent);
     }
 
-    static UIButton Button(string name, Transform parent, MonoBehaviour script, string method, float x = 0f, float y = 0f)
+    internal static UIButton Button(string name, Transform parent, MonoBehaviour script, string method, float x = 0f, float y = 0f)
     {
         UIButton b = Add<UIButton>(name, parent);
         b.scriptWithMethodToInvoke = script;
@@ -85,7 +85,7 @@ public class MenuTests
         return (Resources.Load(path, typeof(GameObject)) as GameObject).transform;
     }
 
-    static MenuScene BuildMenu(int progress, int nextLevel)
+    internal static MenuScene BuildMenu(int progress, int nextLevel)
     {
         Fresh();
         MenuProperties.campaignProgress = progress;
@@ -187,7 +187,7 @@ public class MenuTests
         return s;
     }
 
-    static void Press(string button)
+    internal static void Press(string button)
     {
         Host.SetButton(button, true);
         Host.Frame();
