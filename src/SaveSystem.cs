@@ -6,7 +6,7 @@ using UnityEngine;
 /// <summary>
 /// Saves the player's progress through PlayerPrefs and loads it back: currencies, inventory,
 /// hired specialists, uniform, campaign progress and stars, combat quotes found, NEW-item lists, purchase reminders,
-/// achievement data, and (apart) the soldiers. Load is run when the game starts.
+/// achievement data, and (apart) the soldiers and the settings. Load is run when the game starts.
 /// </summary>
 public static class SaveSystem
 {
@@ -27,6 +27,8 @@ public static class SaveSystem
 	private const string achievementsKey = "Achievements";
 	private const string soldiersKey = "Soldiers";
 	private const string combatQuotesKey = "CombatQuotes";
+	private const string musicVolumeKey = "MusicVolume";
+	private const string effectVolumeKey = "EffectVolume";
 
 	/// <summary>
 	/// Writes the progress (all but the soldiers) to PlayerPrefs.
@@ -86,14 +88,26 @@ public static class SaveSystem
 	}
 
 	/// <summary>
-	/// Reads back what Save and SaveSoldiers wrote (what was never saved keeps its starting
-	/// value), brings the shop in line with what the player owns, and starts the achievements,
+	/// Writes the settings: the music and effect volumes.
+	/// </summary>
+	public static void SaveSettings()
+	{
+		PlayerPrefs.SetFloat(musicVolumeKey, GameSettings.audioMusicVolume);
+		PlayerPrefs.SetFloat(effectVolumeKey, GameSettings.audioEffectVolume);
+		PlayerPrefs.Save();
+	}
+
+	/// <summary>
+	/// Reads back what Save, SaveSoldiers and SaveSettings wrote (what was never saved keeps its
+	/// starting value), brings the shop in line with what the player owns, and starts the achievements,
 	/// which sends Steam any that still wait.
 	/// </summary>
 	public static void Load()
 	{
 		CommandPoints.SetCommandPoints(PlayerPrefs.GetInt(commandPointsKey));
 		DogTags.SetDogTags(PlayerPrefs.GetInt(dogTagsKey));
+		GameSettings.audioMusicVolume = PlayerPrefs.GetFloat(musicVolumeKey, GameSettings.audioMusicVolume);
+		GameSettings.audioEffectVolume = PlayerPrefs.GetFloat(effectVolumeKey, GameSettings.audioEffectVolume);
 
 		List<ItemBase> items = new List<ItemBase>();
 		foreach (string entry in Split(PlayerPrefs.GetString(inventoryKey)))

@@ -243,6 +243,30 @@ public class HudTests
     }
 
     [Fact]
+    public void OptionsOverTheMapStepTheVolumesThatPlayingSoundsFollowAndTheSettingsKeep()
+    {
+        MissionLevel m = Level();
+        AudioSource sound = new GameObject("Sound", typeof(AudioSource), typeof(AudioEffectVolume)).GetComponent<AudioSource>();
+        sound.volume = 0.5f;
+        Key(KeyCode.Tab);
+        Host.Seconds(0.6f);
+        Click(m.buttons.mapMenu, "OptionsButton");
+        Transform options = GameObject.Find("OptionsLitePrefab(Clone)").transform;
+        Click(options, "EffectDown");
+        Click(options, "EffectDown");
+        Click(options, "MusicDown");
+        Assert.Equal("80%", Text(options.Find("EffectVolume")));
+        Assert.Equal(0.4f, sound.volume, 4);
+
+        GameSettings.audioEffectVolume = GameSettings.audioMusicVolume = 1f;
+        SaveSystem.Load();
+        Assert.Equal(0.8f, GameSettings.audioEffectVolume);
+        Assert.Equal(0.9f, GameSettings.audioMusicVolume);
+        GameSettings.audioEffectVolume = GameSettings.audioMusicVolume = 1f;
+        Assert.Null(Host.lastException);
+    }
+
+    [Fact]
     public void MapIsClosedOnTheDriveLevelsAndTheShopRefusesAFullSquad()
     {
         MissionLevel m = Level(4);

@@ -370,6 +370,10 @@ public class MenuTests
         s.top.OptionsButton();
         Assert.Equal(TopBarLogic.TopBarState.Options, s.top.GetState());
         Assert.NotNull(GameObject.Find("OptionsPrefab(Clone)"));
+        UIButton musicDown = GameObject.Find("OptionsPrefab(Clone)").transform.Find("MusicDown").GetComponent<UIButton>();
+        Assert.True(musicDown.Click());
+        Assert.Equal(0.9f, GameSettings.audioMusicVolume);
+        Assert.True(musicDown.transform.parent.Find("MusicUp").GetComponent<UIButton>().Click());
         s.top.BackButton();
         Assert.Equal(TopBarLogic.TopBarState.MapScreen, s.top.GetState());
         Host.Seconds(0.6f);
