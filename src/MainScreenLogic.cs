@@ -11,6 +11,7 @@ public class MainScreenLogic : MonoBehaviour
 	private readonly float hideDuration = 0.5f;
 	
 	public Transform twoDeeElements;
+	public GameObject topBar;
 	
 	private Vector3 twoDeeShownPosition;
 	
@@ -33,6 +34,16 @@ public class MainScreenLogic : MonoBehaviour
 	{
 		gameObject.SetActiveRecursively(true);
 		iTween.MoveTo(twoDeeElements.gameObject, twoDeeShownPosition, showDuration);
+	}
+	
+	/// <summary>
+	/// The play button: the top bar shows the map and comes into view.
+	/// </summary>
+	public void PlayButton()
+	{
+		TopBarLogic topBarLogic = topBar.GetComponent<TopBarLogic>();
+		topBarLogic.SetState(TopBarLogic.TopBarState.MapScreen);
+		topBarLogic.AnimateIn();
 	}
 	
 	public void Hide2DObjects()

@@ -36,12 +36,25 @@ public class MapSlider : MonoBehaviour
 	/// </summary>
 	public void ChangeSlideToRight()
 	{
-		if(currentSlide >= slideCount - 1)
+		ChangeSlideBy(1);
+	}
+	
+	/// <summary>
+	/// Slides back to the previous page; on the first page it stays.
+	/// </summary>
+	public void ChangeSlideToLeft()
+	{
+		ChangeSlideBy(-1);
+	}
+	
+	private void ChangeSlideBy(int step)
+	{
+		int lastSlide = currentSlide;
+		currentSlide = Mathf.Clamp(currentSlide + step, 0, slideCount - 1);
+		if(currentSlide == lastSlide)
 		{
 			return;
 		}
-		int lastSlide = currentSlide;
-		currentSlide++;
 		iTween.MoveTo(gameObject, iTween.Hash("position", GetSlidePosition(currentSlide), "time", slideDuration, "islocal", true, "easeType", iTween.EaseType.easeOutCubic));
 		mapScreenLogic.SlideChanged(currentSlide, lastSlide);
 	}

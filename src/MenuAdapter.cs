@@ -312,14 +312,27 @@ public class MenuAdapter : MonoBehaviour
     private void FindUsableButtons()
     {
         m_usableButtons.Clear();
+        // A button out of the UI camera's view (e.g. on a map page that is not shown) is not usable;
+        // a scene without a UI camera shows them all.
+        GameObject uiCamera = GameObject.Find("UICamera");
         UIButton[] buttons = GetComponentsInChildren<UIButton>();
         for (int i = 0; i < buttons.Length; i++)
         {
-            if (buttons[i].IsVisible() && buttons[i].controlState != UIButton.CONTROL_STATE.DISABLED)
+            if (buttons[i].IsVisible() && buttons[i].controlState != UIButton.CONTROL_STATE.DISABLED &&
+                (null == uiCamera || IsInView(uiCamera.GetComponent<Camera>(), buttons[i])))
             {
                 m_usableButtons.Add(buttons[i]);
             }
         }
+    }
+
+    /// <summary>
+    /// Whether the camera shows the button: in front of it and within its view.
+    /// </summary>
+    private static bool IsInView(Camera camera, UIButton button)
+    {
+        Vector3 location = camera.WorldToViewportPoint(button.transform.position);
+        return 0 < location.z && 0 <= location.x && location.x <= 1 && 0 <= location.y && location.y <= 1;
     }
 
     private static void ShowSelected(UIButton button, bool selected)

@@ -75,7 +75,8 @@ public class MissionsMenuAdapter : TransitioningMenuAdapter
     {
         bool result;
         result = base.SetSelected(button, selected);
-        if(result == false && selected == true && null != button)
+        // A mission marker that takes the highlight is pressed as well, so the highlighted mission is the map's mission.
+        if(selected == true && null != button && (result == false || IsMissionSelected()))
         {
             // This next line is from AutoSelect, but it's what makes mouse selection compatible with the A button.
             OnButtonPress(button);

@@ -18,8 +18,9 @@ class MenuScene
     public MapScreenLogic map;
     public MapSlider slider;
     public SquadLogic squad;
-    public UIButton forward, zombieBuy, level10;
+    public UIButton forward, zombieBuy, play, pageLeft, pageRight;
     public UIButton[] difficulty = new UIButton[5];
+    public UIButton[] markers = new UIButton[33];
     public Transform[] slots = new Transform[4];
     public MenuAdapter mainAdapter, mapLeft, mapRight, squadAdapter;
 }
@@ -76,6 +77,7 @@ public class MenuTests
         MenuProperties.isUsingGamepad = true;
         MenuProperties.nextMissionIsZombie = false;
         MenuProperties.chapterChange = 0;
+        MenuProperties.mainMenuLoaded = true; // the progress the test sets is not overwritten by the save
         MenuAdapter.CurrentAdapter = null;
         TextManager.LoadLanguage(LanguageDetect.englishFile);
     }
@@ -93,20 +95,27 @@ public class MenuTests
         MenuScene s = new MenuScene();
         Transform prefabs = Go("Prefabs", null).transform;
 
+        Camera uiCamera = Add<Camera>("UICamera", null);
+        uiCamera.orthographic = true;
+        uiCamera.orthographicSize = 150f;
+        uiCamera.transform.position = new Vector3(0f, 0f, -100f);
         Transform top = Go("TopBar", null).transform;
+        top.position = new Vector3(0f, 30f, 0f);
         s.top = top.gameObject.AddComponent<TopBarLogic>();
         s.top.CPAmount = Text("CP", top);
         s.top.MedalAmount = Text("Medals", top);
         s.top.mainMenuAdapter = s.mainAdapter = Add<TransitioningMenuAdapter>("MainAdapter", null);
-        s.top.mapLeftAdapter = s.mapLeft = Add<TransitioningMenuAdapter>("MapLeft", null);
-        s.top.mapRightAdapter = s.mapRight = Add<TransitioningMenuAdapter>("MapRight", null);
         s.top.squadAdapter = s.squadAdapter = Add<TransitioningMenuAdapter>("SquadAdapter", null);
 
         Transform main = Go("Main", null).transform;
         s.top.mainScreenLogic = main.gameObject.AddComponent<MainScreenLogic>();
         s.top.mainScreenLogic.twoDeeElements = Go("Main2D", main).transform;
+        s.top.mainScreenLogic.topBar = top.gameObject;
+        s.play = Button("Play", s.top.mainScreenLogic.twoDeeElements, s.top.mainScreenLogic, "PlayButton");
 
-        Transform ui = Go("UI", Go("Map", null).transform).transform;
+        GameObject mapRoot = Go("Map", null);
+        mapRoot.SetActive(false);
+        Transform ui = Go("UI", mapRoot.transform).transform;
         MapScreenLogic map = s.map = s.top.mapScreenLogic = ui.gameObject.AddComponent<MapScreenLogic>();
         map.topBar = top.gameObject;
         Transform slide = Go("Slide", ui).transform;
@@ -136,15 +145,30 @@ public class MenuTests
         map.NonLockedSection = Go("NonLocked", map.DefaultSide.transform);
         map.DifficultySection = Go("Difficulty", map.DefaultSide.transform);
         for (int i = 0; i < 5; i++)
-            s.difficulty[i] = Button("Difficulty" + (i + 1), map.DifficultySection.transform, map, "Difficulty" + (i + 1));
+            s.difficulty[i] = Button("Difficulty" + (i + 1), map.DifficultySection.transform, map, "Difficulty" + (i + 1), 200f, 100f - 20f * i);
         map.difficultyButtons = s.difficulty;
-        s.forward = Button("ArrowForward", map.NonLockedSection.transform, map, "ForwardButton");
+        s.forward = Button("ArrowForward", map.NonLockedSection.transform, map, "ForwardButton", 200f, -20f);
+        s.pageLeft = Button("PageLeft", ui, s.slider, "ChangeSlideToLeft", -240f, -120f);
+        s.pageRight = Button("PageRight", ui, s.slider, "ChangeSlideToRight", 240f, -120f);
         map.camera3D = Add<Camera>("Camera3D", null);
-        Transform level = Go("L2", Go("LevelIndicators", Go("World2", slide).transform).transform).transform;
-        MapLevelSelectLogic select = level.gameObject.AddComponent<MapLevelSelectLogic>();
-        select.mission = 10;
-        select.mapScreenLogic = map;
-        s.level10 = Button("Open", Go("Buttons", level).transform, select, "SelectLevel");
+        // Each world's page (480 apart on the slide) holds its missions' markers L1 to L8, the first also L0.
+        for (int w = 0; w < 4; w++)
+        {
+            Transform levels = Go("LevelIndicators", Go("World" + (w + 1), slide).transform).transform;
+            for (int l = w == 0 ? 0 : 1; l <= 8; l++)
+            {
+                MapLevelSelectLogic select = Add<MapLevelSelectLogic>("L" + l, levels);
+                select.mission = w * 8 + l;
+                select.mapScreenLogic = map;
+                s.markers[select.mission] = Button("Open", Go("Buttons", select.transform).transform, select, "SelectLevel", 480f * w + 50f * l - 250f);
+            }
+        }
+        s.top.mapLeftAdapter = s.mapLeft = mapRoot.AddComponent<MissionsMenuAdapter>();
+        SideBarMenuAdapter sideBar = mapRoot.AddComponent<SideBarMenuAdapter>();
+        sideBar.ForwardButton = s.forward;
+        s.top.mapRightAdapter = s.mapRight = sideBar;
+        s.mapLeft.enabled = sideBar.enabled = false;
+        mapRoot.SetActive(true);
 
         Transform squadRoot = Go("Squad", null).transform;
         SquadLogic squad = s.squad = s.top.squadLogic = squadRoot.gameObject.AddComponent<SquadLogic>();
@@ -195,6 +219,14 @@ public class MenuTests
         Host.Frame();
     }
 
+    static void Push(string axis, float value)
+    {
+        Host.SetAxis(axis, value);
+        Host.Frame();
+        Host.SetAxis(axis, 0f);
+        Host.Frame();
+    }
+
     static string Upper(string key)
     {
         return TextManager.GetText(key).ToUpper();
@@ -207,13 +239,20 @@ public class MenuTests
         Host.Frames(2);
         Assert.Equal("3. " + Upper("LEVEL_3_TITLE"), s.map.missionName.GetComponent<SpriteText>().Text);
 
-        s.slider.ChangeSlideToRight();
+        Assert.True(s.pageRight.Click());
+        Host.Seconds(0.6f);
+        Assert.True(s.pageLeft.Click());
+        Host.Seconds(0.6f);
+        Assert.Equal(0, s.map.GetCurrentWorld());
+        Assert.Equal(0f, s.slider.transform.localPosition.x, 3);
+        Assert.Equal(7, s.map.GetCurrentMission());
+        Assert.True(s.pageRight.Click());
         Host.Seconds(0.6f);
         Assert.Equal(1, s.map.GetCurrentWorld());
         Assert.Equal("[" + TextManager.GetText("OPRATION_NAME_2") + "]", s.map.worldName.Text);
         Assert.Equal(12, s.map.GetCurrentMission());
 
-        Assert.True(s.level10.Click());
+        Assert.True(s.markers[10].Click());
         Assert.Equal(10, MenuProperties.nextLevel);
         Assert.Equal("2. " + Upper("LEVEL_10_TITLE"), s.map.missionName.GetComponent<SpriteText>().Text);
         Assert.Equal(Upper("LEVEL_10_BRIEFING"), s.map.missionDescriptionText.GetComponent<SpriteText>().Text);
@@ -230,6 +269,34 @@ public class MenuTests
         Assert.Equal(TopBarLogic.TopBarState.SquadScreen, s.top.GetState());
         Assert.Equal(3, MenuProperties.lastDifficultSelection);
         Assert.Single(SoldierStorage.activeSoldiers);
+        Assert.Null(Host.lastException);
+    }
+
+    [Fact]
+    public void GamepadHighlightStaysOnTheShownPageAndAGoesOnWithTheHighlightedMission()
+    {
+        MenuScene s = BuildMenu(12, 10);
+        Host.Frames(2);
+        Assert.True(s.play.Click());
+        MenuProperties.isUsingGamepad = false;
+        Host.Seconds(0.5f);
+        Press("A");
+        Assert.Equal(UIButton.CONTROL_STATE.ACTIVE, s.markers[10].controlState);
+
+        Push("DPadX", -1f);
+        Assert.Equal(UIButton.CONTROL_STATE.ACTIVE, s.markers[9].controlState);
+        Assert.Equal(9, s.map.GetCurrentMission());
+        Push("DPadX", -1f);
+        Assert.Equal(UIButton.CONTROL_STATE.NORMAL, s.markers[8].controlState);
+        Assert.Equal(UIButton.CONTROL_STATE.ACTIVE, s.pageLeft.controlState);
+        Push("DPadX", 1f);
+        Assert.Equal(UIButton.CONTROL_STATE.ACTIVE, s.markers[9].controlState);
+
+        Press("A");
+        Assert.True(s.mapRight.enabled);
+        Press("A");
+        Assert.Equal(TopBarLogic.TopBarState.SquadScreen, s.top.GetState());
+        Assert.Equal(9, MenuProperties.nextLevel);
         Assert.Null(Host.lastException);
     }
 
@@ -263,8 +330,8 @@ public class MenuTests
         Assert.Equal(1, PlayerInventory.GetAmount(ItemBase.ItemName.ZombieLevel1));
         Assert.True(s.map.ZombieOpen.activeSelf);
 
-        s.slider.ChangeSlideToRight();
-        s.slider.ChangeSlideToRight();
+        Assert.True(s.pageRight.Click());
+        Assert.True(s.pageRight.Click());
         Assert.Equal(TextManager.GetText("WORLD_LOCKED"), s.map.missionObjectiveTitle.Text);
         Assert.Null(Host.lastException);
     }
@@ -360,7 +427,13 @@ public class MenuTests
         Assert.Equal(s.top.CPAmount.Text, cp.Text);
         Assert.Equal("7", dt.Text);
 
-        s.top.SetState(TopBarLogic.TopBarState.MapScreen);
+        Assert.Equal(65f, s.top.transform.localPosition.y, 3);
+        Assert.True(s.play.Click());
+        Host.Seconds(0.4f);
+        Assert.Equal(TopBarLogic.TopBarState.MapScreen, s.top.GetState());
+        Assert.Equal(30f, s.top.transform.localPosition.y, 3);
+        Assert.Equal(0f, s.map.transform.position.y, 3);
+        Assert.False(s.top.mainScreenLogic.gameObject.activeSelf);
         MenuProperties.isUsingGamepad = false;
         Press("A");
         Assert.True(MenuProperties.isUsingGamepad);
