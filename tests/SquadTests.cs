@@ -10,8 +10,6 @@ public class SquadTests
 {
     static MenuScene Squad(int commandPoints)
     {
-        // The saved progress was read at the game's start (else it would set the next level).
-        MenuProperties.mainMenuLoaded = true;
         MenuScene s = MenuTests.BuildMenu(5, 5);
         CommandPoints.SetCommandPoints(commandPoints);
         Host.Frames(2);
