@@ -147,6 +147,13 @@ public class CameraFollowTarget : MonoBehaviour {
 		if(Time.time >= (lastShakeTime + GameSettings.cameraShakeTime))
 		{
 			myTransform.LookAt(wantedPoint + cameraPan);
+			// Once play is on and the camera looks at its soldier, the level's edges bound it from
+			// now on, and its fog shows.
+			if(!isCameraBoundsSet && LevelStatics.isLevelGameOn)
+			{
+				SetCameraBounds();
+				EnableFog();
+			}
 		}
 			
 		Vector3 tempPosition;

@@ -23,7 +23,6 @@ public static class Program
         PlayerInventory.AddAmount(ItemBase.ItemName.AirStrike, 1);
         level = MissionLevel.Build(1);
         Host.Frames(10);
-        level.cameraFollow.SetCameraBounds();
         Console.WriteLine("mission: level 1, squad of " + level.soldiers.Length + ", enemy at " + level.enemy.transform.position);
 
         foreach (string arg in args)

@@ -202,7 +202,11 @@ public class EnemyTests
         CharacterSoldier lead = Soldier("S", Vector3.zero);
         Camera cam = LevelStatics.myMainCamera;
         cam.tag = "MainCamera";
-        cam.gameObject.AddComponent<CameraFollowTarget>().target = lead.transform;
+        // The camera's follower is off: only its target is asked for, and this scene has no level
+        // ground to bound it.
+        CameraFollowTarget follow = cam.gameObject.AddComponent<CameraFollowTarget>();
+        follow.target = lead.transform;
+        follow.enabled = false;
         CharacterEnemyNormal e = Enemy<CharacterEnemyNormal>("E", V(0f, 15f), 180f);
         GameObject tank = Unit("Tank", "Tank", V(-20f, 0f), 0f, typeof(Health));
         TankTurret turret = Child("Turret", tank.transform, Vector3.up, typeof(TankTurret)).GetComponent<TankTurret>();
@@ -234,7 +238,7 @@ public class EnemyTests
         Host.Seconds(1f);
         CharacterSoldier trooper = GameObject.Find("Trooper(Clone)").GetComponent<CharacterSoldier>();
         Assert.Equal(120f, trooper.hitPoints);
-        Assert.True(cam.GetComponent<CameraFollowTarget>().target == trooper.transform && calls.GetSoldierCount() == 1);
+        Assert.True(follow.target == trooper.transform && calls.GetSoldierCount() == 1);
         Host.Seconds(2.5f);
         Assert.True(e.isShooting && trooper.hitPoints < 120f && Facing(turret, trooper) < 5f);
         Assert.Null(Host.lastException);

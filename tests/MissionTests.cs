@@ -29,13 +29,14 @@ public class MissionTests
     public void LevelStartFadesInAndBeginsPlay()
     {
         MissionLevel m = Level();
+        Host.AddResource("Fogs/Fog_Day_Desert", new GameObject("Fog_Day_Desert", typeof(MeshRenderer)));
         GameSettings.audioEffectVolume = 0.5f;
         Assert.Equal(0f, AudioListener.volume);
         Host.Seconds(1.8f);
         Assert.InRange(AudioListener.volume, 0.8f, 0.99f);
         Assert.Equal(0.4f, m.ambient.audio.volume, 3);
         Assert.True(TextManager.isStarted);
-        Assert.NotNull(m.mainCamera.transform.Find("Fog_Day_Desert(Clone)"));
+        Assert.True(m.mainCamera.transform.Find("Fog_Day_Desert(Clone)").renderer.enabled);
         Assert.NotNull(GameObject.Find("SkipButton(Clone)"));
         Assert.True(LevelStatics.isLevelGameOn);
         Host.Seconds(0.4f);
@@ -81,7 +82,6 @@ public class MissionTests
         MissionLevel m = Level();
         Transform lead = m.soldiers[0].transform, cam = m.mainCamera.transform;
         Host.Seconds(3f);
-        m.cameraFollow.SetCameraBounds();
         lead.position = new Vector3(40f, 0f, 20f);
         Host.Seconds(5f);
         Assert.InRange(cam.position.x, 38f, 42f);
