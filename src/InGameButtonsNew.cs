@@ -626,6 +626,18 @@ public class InGameButtonsNew : MonoBehaviour
 		default: break;
 		}
 		
+        // The music ducks while a menu pauses the game.
+        if (levelMusic != null)
+        {
+            if (PauseGame.IsPaused())
+            {
+                levelMusic.ActivateMenu();
+            }
+            else
+            {
+                levelMusic.DeactivateMenu();
+            }
+        }
 		currentState = newState;
 	}
 	

@@ -49,31 +49,29 @@ public class MissionTests
     [Fact]
     public void MusicPicksItsTrackSwellsAndDucks()
     {
-        Host.Reset();
+        MissionLevel m = Level(2);
         AudioClip track = new AudioClip { name = "track2" };
         Host.AddResource("Audio/Stereobot/The_Question_Is", track);
-        GameObject settings = new GameObject("Settings");
-        settings.tag = "Settings";
-        LevelSettings levelSettings = settings.AddComponent<LevelSettings>();
-        levelSettings.levelNumber = 2;
-        levelSettings.canUseSkip = false;
-        LevelMusic music = new GameObject("Music", typeof(AudioSource), typeof(LevelMusic)).GetComponent<LevelMusic>();
-        AudioSource audio = music.audio;
+        AudioSource audio = m.music.audio;
         Host.Seconds(1f);
         Assert.Same(track, audio.clip);
         Assert.Equal(0.6f, audio.volume, 3);
-        music.TriggerAction();
+        m.music.GetComponent<LevelMusic>().TriggerAction();
         Host.Seconds(1f);
         Assert.Equal(0.9f, audio.volume, 3);
         Host.Seconds(8.5f);
         Assert.Equal(0.9f, audio.volume, 3);
         Host.Seconds(4f);
         Assert.Equal(0.6f, audio.volume, 3);
-        PauseGame.Pause();
-        music.ActivateMenu();
-        Host.Seconds(4f);
-        PauseGame.Unpause();
-        Assert.Equal(0.6f * GameSettings.audioMusicVolumeInGameMenu, audio.volume, 3);
+        // Escape opens the HQ menu and the music ducks; Escape again closes it and the music comes back.
+        foreach (float volume in new[] { 0.6f * GameSettings.audioMusicVolumeInGameMenu, 0.6f })
+        {
+            Host.SetKey(KeyCode.Escape, true);
+            Host.Frame();
+            Host.SetKey(KeyCode.Escape, false);
+            Host.Seconds(4f);
+            Assert.Equal(volume, audio.volume, 3);
+        }
     }
 
     [Fact]
