@@ -102,6 +102,12 @@ public class CharacterBase : Health
 			if(isMoving && !navAgent.pathPending && navAgent.remainingDistance <= navAgent.stoppingDistance + 0.1f)
 			{
 				isMoving = false;
+				// A walk that reached the current checkpoint goes on along the route.
+				if(checkPoints != null && currentCheckPointIndex < checkPoints.Length && checkPoints[currentCheckPointIndex] != null
+					&& movementTarget == checkPoints[currentCheckPointIndex].position)
+				{
+					TriggerCharacterInCheckPoint();
+				}
 			}
 		}
 		if(isShooting && canShoot)

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Ties a soldier in the level to his record in SoldierStorage.activeSoldiers by id (-1 for a
-/// paratrooper, who has none and is a rookie).
+/// Ties a soldier in the level to his record in SoldierStorage.activeSoldiers: his id is his place
+/// in the squad, the record's index (-1 for a paratrooper, who has none and is a rookie).
 /// </summary>
 public class SoldierStatics : MonoBehaviour
 {
@@ -50,14 +50,6 @@ public class SoldierStatics : MonoBehaviour
 
 	private int GetSquadIndex()
 	{
-		SoldierStorage.SoldierData[] soldiers = SoldierStorage.activeSoldiers;
-		for(int i = 0; id >= 0 && i < soldiers.Length; i++)
-		{
-			if(soldiers[i].id == id)
-			{
-				return i;
-			}
-		}
-		return -1;
+		return id < SoldierStorage.activeSoldiers.Length ? id : -1;
 	}
 }

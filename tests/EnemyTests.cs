@@ -89,7 +89,7 @@ public class EnemyTests
             DropTypes drops = features.AddComponent<DropTypes>();
             drops.grenadeDrop = drops.bazookaDrop = drops.airStrikeDrop = MissionLevel.Prefab("Drop");
             DropManager.dropChance = 1f;
-            CharacterSoldier s = Soldier("S", Vector3.zero, 7);
+            CharacterSoldier s = Soldier("S", Vector3.zero, 0);
             CharacterEnemyNormal spotter = Enemy<CharacterEnemyNormal>("Spotter", V(-8f, 20f), 171f);
             CharacterEnemyNormal e = Enemy<CharacterEnemyNormal>("E", V(10f, 20f), 0f);
             CharacterEnemyNormal ally = Enemy<CharacterEnemyNormal>("Ally", V(14f, 26f), 0f);
@@ -271,7 +271,7 @@ public class EnemyTests
         water.tag = "Water";
         water.AddComponent<ColliderTriggerMovementSpeed>();
         CharacterCivilian prisoner = Unit("Prisoner", "Civilian", V(0f, 35f), 0f, typeof(CharacterCivilian)).GetComponent<CharacterCivilian>();
-        prisoner.checkPoints = new[] { Child("Exit", null, V(-30f, 40f)).transform };
+        prisoner.checkPoints = new[] { Child("Gate", null, V(-10f, 40f)).transform, Child("Exit", null, V(-30f, 40f)).transform };
         CharacterEnemyNormal troop = Enemy<CharacterEnemyNormal>("Troop", V(0f, -500f), 0f);
         troop.isObserving = false;
         Host.AddResource("Prefabs/Troop", troop.gameObject);
@@ -290,6 +290,8 @@ public class EnemyTests
         Host.Seconds(1f);
         Assert.Equal(stop, barrack.transform.position);
         Assert.True(GameObject.Find("Troop(Clone)").GetComponent<CharacterEnemyNormal>().isObserving);
+        Host.Seconds(2f);
+        Assert.True(Vector3.Distance(V(-30f, 40f), prisoner.transform.position) < 0.5f);
         Assert.Null(Host.lastException);
     }
 
