@@ -4,9 +4,9 @@ using System.Reflection;
 using UnityEngine;
 
 /// <summary>
-/// Builds a mission level with the game's own components: the Settings object (LevelSettings,
-/// LevelStart, LevelEndCheck's extraction trigger), an ambient sound, the music, the ground, the
-/// main camera (CameraFollowTarget, AudioListenerMaker, CameraZoom), the Features object
+/// Builds a mission level with the game's own components: the SteamManager, the Settings object
+/// (LevelSettings, LevelStart, LevelEndCheck's extraction trigger), an ambient sound, the music, the
+/// ground, the main camera (CameraFollowTarget, AudioListenerMaker, CameraZoom), the Features object
 /// (SoldierMove, SoldierShoot, CountAreaDamage, Map, Airsupport with the supply drops, and the rest of
 /// the support of the HQ shop: SoldierSeparator, Paratroopers), the squad, an enemy and the HUD
 /// (InGameButtonsNew with its HQ shop and map menus and their buttons). Prefabs are templates
@@ -31,6 +31,7 @@ public class MissionLevel
     {
         MissionLevel m = new MissionLevel();
         Application.LoadLevel(levelName ?? "Level" + levelNumber);
+        new GameObject("SteamManager", typeof(SteamManager));
 
         GameObject ground = Box("LevelGround", null, new Vector3(0f, -0.5f, 0f), new Vector3(1000f, 1f, 1000f));
         ground.tag = "Terrain";
@@ -95,9 +96,7 @@ public class MissionLevel
         SupplyDrops(m.features);
         // The rest of the support that the HQ shop calls in: paratroopers over the squad.
         m.features.AddComponent<SoldierSeparator>();
-        Transform paratrooper = Prefab("Paratrooper");
-        paratrooper.tag = "SoldierParatrooper";
-        m.features.AddComponent<Paratroopers>().paratrooperPrefab = paratrooper;
+        m.features.AddComponent<Paratroopers>().paratrooperPrefab = Paratrooper();
 
         m.hud = BuildHud(m);
         return m;
@@ -217,12 +216,36 @@ public class MissionLevel
         return soldier;
     }
 
+    /// <summary>
+    /// A paratrooper on his parachute, the rider and his gun drawn under it: he falls, lands in the
+    /// supply drops' dust or splash and becomes a soldier of the squad.
+    /// </summary>
+    static Transform Paratrooper()
+    {
+        GameObject g = Box("Paratrooper", null, Vector3.zero, Vector3.one);
+        ((BoxCollider)g.collider).center = new Vector3(0f, 0.5f, 0f);
+        g.tag = "SoldierParatrooper";
+        g.AddComponent<Rigidbody>();
+        Paratrooper paratrooper = g.AddComponent<Paratrooper>();
+        paratrooper.isSoldier = true;
+        paratrooper.puffPrefab = ((GameObject)Resources.Load("Prefabs/LandingPuff")).transform;
+        paratrooper.splashPrefab = ((GameObject)Resources.Load("Prefabs/LandingSplash")).transform;
+        Child("parachute", g.transform, new Vector3(0f, 3f, 0f), typeof(Animation), typeof(MeshRenderer));
+        paratrooper.characterTransformInThisPrefab = Child("Rider", g.transform, Vector3.zero, typeof(MeshRenderer)).transform;
+        paratrooper.weaponTransformInThisPrefab = Child("Gun", g.transform, Vector3.zero, typeof(MeshRenderer)).transform;
+        paratrooper.characterPrefab = Soldier("ParatrooperSoldier", Vector3.zero, -1).transform;
+        Host.AddResource("Prefabs/ParatrooperSoldier", paratrooper.characterPrefab);
+        Host.AddResource("Prefabs/Paratrooper", g);
+        return g.transform;
+    }
+
     /// <summary>An enemy rifleman, on the watch, with his click collider, attack marker, blink and health bar.</summary>
     public static CharacterEnemy Enemy(string name, Vector3 position)
     {
         GameObject g = Box(name, null, position, new Vector3(1f, 2f, 1f));
         ((BoxCollider)g.collider).center = new Vector3(0f, 1f, 0f);
         g.tag = "Enemy";
+        g.AddComponent<MeshRenderer>();
         g.AddComponent<Animation>();
         g.AddComponent<NavMeshAgent>();
         CharacterEnemy enemy = g.AddComponent<CharacterEnemyNormal>();
@@ -247,11 +270,14 @@ public class MissionLevel
         GameObject camera = new GameObject("HUDCamera", typeof(Camera));
         m.hudCamera = camera.camera;
         m.hudCamera.orthographic = true;
-        camera.transform.position = new Vector3(0f, -1000f, -10f);
+        camera.transform.position = new Vector3(0f, 0f, -1010f);
 
+        // The HUD sits behind the level, its camera centred on y = 0 as the map's markers expect;
+        // it hides its menus before they start, so they start at their hidden positions.
         GameObject hud = new GameObject("InGameButtons");
         hud.tag = "InGameButtons";
-        hud.transform.position = new Vector3(0f, -1000f, 0f);
+        hud.transform.position = new Vector3(0f, 0f, -1000f);
+        m.buttons = hud.AddComponent<InGameButtonsNew>();
         GameObject pause = Child("PauseMenu", hud.transform, Vector3.zero, typeof(InGameMenuNew));
         BuildShop(pause.GetComponent<InGameMenuNew>(), pause.AddComponent<PauseMenu>(), m.hudCamera);
         GameObject map = Child("MapMenu", hud.transform, Vector3.zero, typeof(UIActionBtn));
@@ -268,8 +294,6 @@ public class MissionLevel
         MapMarkerSpawner markers = Child("ObjectMarkers", hud.transform, Vector3.zero, typeof(MapMarkerSpawner)).GetComponent<MapMarkerSpawner>();
         markers.extractionMarkerPrefab = Prefab("ExtractionMarker", typeof(MeshRenderer));
         markers.hudCamera = m.hudCamera;
-        // The menus take their shown positions before the HUD hides them.
-        m.buttons = hud.AddComponent<InGameButtonsNew>();
         m.buttons.pauseMenu = pause.transform;
         m.buttons.mapMenu = map.transform;
         m.buttons.pauseMenuAdapter = Adapter(pause);

@@ -199,6 +199,7 @@ public class HudTests
         Assert.Equal(2, PlayerInventory.GetAmount(ItemBase.ItemName.Grenade));
         Assert.Equal(1, PlayerInventory.GetAmount(ItemBase.ItemName.Bazooka));
         Assert.Equal(1, PlayerInventory.GetAmount(ItemBase.ItemName.AirStrike));
+        Assert.NotNull(GameObject.Find("ParatrooperSoldier(Clone)"));
 
         Host.Seconds(0.5f);
         Key(KeyCode.Escape);

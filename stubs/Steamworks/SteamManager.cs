@@ -3,8 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// Starts the stand-in platform service when it awakes: from then on <see cref="Initialized"/> is true
-/// and <see cref="Steamworks.SteamUserStats"/> works on a fresh, empty in-memory store. The service
-/// stops when the component is destroyed.
+/// and <see cref="Steamworks.SteamUserStats"/> works on a fresh, empty in-memory store. It is kept across
+/// level loads; the service stops when the component is destroyed.
 /// </summary>
 public class SteamManager : MonoBehaviour
 {
@@ -24,6 +24,7 @@ public class SteamManager : MonoBehaviour
             return;
         }
         instance = this;
+        DontDestroyOnLoad(gameObject);
         initialized = true;
         Steamworks.SteamUserStats.Clear();
     }
