@@ -89,7 +89,7 @@ public class EnemyTests
             DropTypes drops = features.AddComponent<DropTypes>();
             drops.grenadeDrop = drops.bazookaDrop = drops.airStrikeDrop = MissionLevel.Prefab("Drop");
             DropManager.dropChance = 1f;
-            CharacterSoldier s = Soldier("S", Vector3.zero, 7);
+            CharacterSoldier s = Soldier("S", Vector3.zero, 0);
             CharacterEnemyNormal spotter = Enemy<CharacterEnemyNormal>("Spotter", V(-8f, 20f), 171f);
             CharacterEnemyNormal e = Enemy<CharacterEnemyNormal>("E", V(10f, 20f), 0f);
             CharacterEnemyNormal ally = Enemy<CharacterEnemyNormal>("Ally", V(14f, 26f), 0f);
@@ -202,7 +202,11 @@ public class EnemyTests
         CharacterSoldier lead = Soldier("S", Vector3.zero);
         Camera cam = LevelStatics.myMainCamera;
         cam.tag = "MainCamera";
-        cam.gameObject.AddComponent<CameraFollowTarget>().target = lead.transform;
+        // The camera's follower is off: only its target is asked for, and this scene has no level
+        // ground to bound it.
+        CameraFollowTarget follow = cam.gameObject.AddComponent<CameraFollowTarget>();
+        follow.target = lead.transform;
+        follow.enabled = false;
         CharacterEnemyNormal e = Enemy<CharacterEnemyNormal>("E", V(0f, 15f), 180f);
         GameObject tank = Unit("Tank", "Tank", V(-20f, 0f), 0f, typeof(Health));
         TankTurret turret = Child("Turret", tank.transform, Vector3.up, typeof(TankTurret)).GetComponent<TankTurret>();
@@ -234,7 +238,7 @@ public class EnemyTests
         Host.Seconds(1f);
         CharacterSoldier trooper = GameObject.Find("Trooper(Clone)").GetComponent<CharacterSoldier>();
         Assert.Equal(120f, trooper.hitPoints);
-        Assert.True(cam.GetComponent<CameraFollowTarget>().target == trooper.transform && calls.GetSoldierCount() == 1);
+        Assert.True(follow.target == trooper.transform && calls.GetSoldierCount() == 1);
         Host.Seconds(2.5f);
         Assert.True(e.isShooting && trooper.hitPoints < 120f && Facing(turret, trooper) < 5f);
         Assert.Null(Host.lastException);
@@ -267,7 +271,7 @@ public class EnemyTests
         water.tag = "Water";
         water.AddComponent<ColliderTriggerMovementSpeed>();
         CharacterCivilian prisoner = Unit("Prisoner", "Civilian", V(0f, 35f), 0f, typeof(CharacterCivilian)).GetComponent<CharacterCivilian>();
-        prisoner.checkPoints = new[] { Child("Exit", null, V(-30f, 40f)).transform };
+        prisoner.checkPoints = new[] { Child("Gate", null, V(-10f, 40f)).transform, Child("Exit", null, V(-30f, 40f)).transform };
         CharacterEnemyNormal troop = Enemy<CharacterEnemyNormal>("Troop", V(0f, -500f), 0f);
         troop.isObserving = false;
         Host.AddResource("Prefabs/Troop", troop.gameObject);
@@ -286,6 +290,8 @@ public class EnemyTests
         Host.Seconds(1f);
         Assert.Equal(stop, barrack.transform.position);
         Assert.True(GameObject.Find("Troop(Clone)").GetComponent<CharacterEnemyNormal>().isObserving);
+        Host.Seconds(2f);
+        Assert.True(Vector3.Distance(V(-30f, 40f), prisoner.transform.position) < 0.5f);
         Assert.Null(Host.lastException);
     }
 

@@ -29,13 +29,14 @@ public class MissionTests
     public void LevelStartFadesInAndBeginsPlay()
     {
         MissionLevel m = Level();
+        Host.AddResource("Fogs/Fog_Day_Desert", new GameObject("Fog_Day_Desert", typeof(MeshRenderer)));
         GameSettings.audioEffectVolume = 0.5f;
         Assert.Equal(0f, AudioListener.volume);
         Host.Seconds(1.8f);
         Assert.InRange(AudioListener.volume, 0.8f, 0.99f);
         Assert.Equal(0.4f, m.ambient.audio.volume, 3);
         Assert.True(TextManager.isStarted);
-        Assert.NotNull(m.mainCamera.transform.Find("Fog_Day_Desert(Clone)"));
+        Assert.True(m.mainCamera.transform.Find("Fog_Day_Desert(Clone)").renderer.enabled);
         Assert.NotNull(GameObject.Find("SkipButton(Clone)"));
         Assert.True(LevelStatics.isLevelGameOn);
         Host.Seconds(0.4f);
@@ -48,31 +49,29 @@ public class MissionTests
     [Fact]
     public void MusicPicksItsTrackSwellsAndDucks()
     {
-        Host.Reset();
+        MissionLevel m = Level(2);
         AudioClip track = new AudioClip { name = "track2" };
         Host.AddResource("Audio/Stereobot/The_Question_Is", track);
-        GameObject settings = new GameObject("Settings");
-        settings.tag = "Settings";
-        LevelSettings levelSettings = settings.AddComponent<LevelSettings>();
-        levelSettings.levelNumber = 2;
-        levelSettings.canUseSkip = false;
-        LevelMusic music = new GameObject("Music", typeof(AudioSource), typeof(LevelMusic)).GetComponent<LevelMusic>();
-        AudioSource audio = music.audio;
+        AudioSource audio = m.music.audio;
         Host.Seconds(1f);
         Assert.Same(track, audio.clip);
         Assert.Equal(0.6f, audio.volume, 3);
-        music.TriggerAction();
+        m.music.GetComponent<LevelMusic>().TriggerAction();
         Host.Seconds(1f);
         Assert.Equal(0.9f, audio.volume, 3);
         Host.Seconds(8.5f);
         Assert.Equal(0.9f, audio.volume, 3);
         Host.Seconds(4f);
         Assert.Equal(0.6f, audio.volume, 3);
-        PauseGame.Pause();
-        music.ActivateMenu();
-        Host.Seconds(4f);
-        PauseGame.Unpause();
-        Assert.Equal(0.6f * GameSettings.audioMusicVolumeInGameMenu, audio.volume, 3);
+        // Escape opens the HQ menu and the music ducks; Escape again closes it and the music comes back.
+        foreach (float volume in new[] { 0.6f * GameSettings.audioMusicVolumeInGameMenu, 0.6f })
+        {
+            Host.SetKey(KeyCode.Escape, true);
+            Host.Frame();
+            Host.SetKey(KeyCode.Escape, false);
+            Host.Seconds(4f);
+            Assert.Equal(volume, audio.volume, 3);
+        }
     }
 
     [Fact]
@@ -81,7 +80,6 @@ public class MissionTests
         MissionLevel m = Level();
         Transform lead = m.soldiers[0].transform, cam = m.mainCamera.transform;
         Host.Seconds(3f);
-        m.cameraFollow.SetCameraBounds();
         lead.position = new Vector3(40f, 0f, 20f);
         Host.Seconds(5f);
         Assert.InRange(cam.position.x, 38f, 42f);
