@@ -329,10 +329,11 @@ public class MenuAdapter : MonoBehaviour
     /// <summary>
     /// Whether the camera shows the button: in front of it and within its view.
     /// </summary>
-    private static bool IsInView(Camera camera, UIButton button)
+    public static bool IsInView(Camera camera, UIButton button)
     {
         Vector3 location = camera.WorldToViewportPoint(button.transform.position);
-        return 0 < location.z && 0 <= location.x && location.x <= 1 && 0 <= location.y && location.y <= 1;
+        return 0 < location.z && // still need this, since WorldToViewportPoint returns backwards values for behind so everything looks on-screen
+            0 <= location.x && location.x <= 1 && 0 <= location.y && location.y <= 1;
     }
 
     private static void ShowSelected(UIButton button, bool selected)

@@ -111,11 +111,7 @@ public class TransitioningAdapterInitializer : AdapterInitalizer
             {
                 // Detect if the name resolves to a button that's not on screen in landscape, and skip it.
                 Camera camera = GameObject.Find("UICamera").GetComponent<Camera>();
-                Vector3 location = camera.WorldToViewportPoint(button.gameObject.transform.position);
-                bool onScreen = 
-                    0 < location.z && // still need this, since WorldToViewportPoint returns backwards values for behind so everything looks on-screen
-                    0 <= location.x && location.x <= 1 &&
-                        0 <= location.y && location.y <= 1;
+                bool onScreen = MenuAdapter.IsInView(camera, button);
                 
                 // Off-screen targets are skipped, so their controller button keeps its default
                 // behaviour instead of pressing a hidden button.
