@@ -166,8 +166,10 @@ public static class SaveSystem
 		CommandPoints.SetCommandPoints(0);
 		DogTags.SetDogTags(0);
 		PlayerInventory.SetItems(new ItemBase[0]);
-		ShopInventory.UpdateViaPlayerInventory(PlayerInventory.GetItems());
-		ShopInventory.Restock();
+		foreach (ShopItem item in ShopInventory.GetAllItems())
+		{
+			item.SetAmountToStart();
+		}
 		PlayerPurchasedStuff.Reset();
 		Uniforms.SetUniform(0);
 		MenuProperties.Reset();

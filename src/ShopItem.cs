@@ -29,6 +29,10 @@ public class ShopItem : ItemBase
 	private bool isStackable;
 	private int maxAmount;
 	/// <summary>
+	/// The stock a new game starts with.
+	/// </summary>
+	private int startAmount;
+	/// <summary>
 	/// Text key of the description the store pages show.
 	/// </summary>
 	private string descriptionKey;
@@ -43,6 +47,7 @@ public class ShopItem : ItemBase
 		this.category = category;
 		this.isStackable = isStackable;
 		this.maxAmount = maxAmount;
+		this.startAmount = amount;
 		this.descriptionKey = descriptionKey;
 		this.price = new ShopPrice(cpPrice, medalPrice);
 		this.isLocked = isLocked;
@@ -150,6 +155,11 @@ public class ShopItem : ItemBase
 	public void SetAmountToMax()
 	{
 		amount = maxAmount;
+	}
+
+	public void SetAmountToStart()
+	{
+		amount = startAmount;
 	}
 
 	public void SetAmountToZero()

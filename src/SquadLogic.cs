@@ -233,6 +233,7 @@ public class SquadLogic : MonoBehaviour {
 		var specialistSelection = Instantiate(specialistSelectionPrefab) as Transform;
 		specialistSelection.GetComponent<SpecialistsSelectionUpdater>().squadLogic = this;
 		SpecialistSelection = specialistSelection.gameObject;
+		topBarLogic.MapBackButton(SpecialistSelection);
 		SpecialistSelection.transform.position = hide2DPosition;
 		iTween.MoveTo(SpecialistSelection, new Vector3(0, -21.4F, -40), showDuration);
 	}
@@ -243,6 +244,7 @@ public class SquadLogic : MonoBehaviour {
 		var upgradeSelection = Instantiate(upgradeSelectionPrefab) as Transform;
 		upgradeSelection.GetComponent<UpgradesSelectionUpdater>().squadLogic = this;
 		UpgradeSelection = upgradeSelection.gameObject;
+		topBarLogic.MapBackButton(UpgradeSelection);
 		UpgradeSelection.transform.position = hide2DPosition;
 		iTween.MoveTo(UpgradeSelection, iTween.Hash("position", new Vector3(0, -21.4F, 0), "time", showDuration));
 		// Delay is 0.75 - 0.8, a negative value, so the inner animation is requested without
@@ -256,6 +258,7 @@ public class SquadLogic : MonoBehaviour {
 		var uniformSelection = Instantiate(uniformSelectionPrefab) as Transform;
 		uniformSelection.GetComponent<UniformsRootScript>().squadLogic = this;
 		UniformSelection = uniformSelection.gameObject;
+		topBarLogic.MapBackButton(UniformSelection);
 		UniformSelection.transform.position = hide2DPosition;
 		iTween.MoveTo(UniformSelection, new Vector3(0, -21.4F, 0), showDuration);
 	}

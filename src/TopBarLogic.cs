@@ -37,6 +37,7 @@ public class TopBarLogic : MonoBehaviour {
 	public MenuAdapter mapLeftAdapter;
 	public MenuAdapter mapRightAdapter;
 	public MenuAdapter squadAdapter;
+	public UIButton backButton;
 	
 	#region DEBUG
 	bool showReset=false;
@@ -324,6 +325,8 @@ public class TopBarLogic : MonoBehaviour {
 			/* Instantiate Options prefab */
 			GameObject o = Instantiate(Resources.Load("options/OptionsPrefab",typeof(GameObject))) as GameObject;
 
+			MapBackButton(o);
+
 			/* Store optionsLogic */
 			optionsLogic = o.GetComponent<OptionsLogic>();
 
@@ -344,6 +347,18 @@ public class TopBarLogic : MonoBehaviour {
 			/* Deref options logic */
 			optionsLogic = null;
 		}
+	}
+
+	/// <summary>
+	/// B on the pad in a screen made from a prefab (a squad panel, the options) presses the top
+	/// bar's Back button, as the scene's screens have it.
+	/// </summary>
+	public void MapBackButton(GameObject screen)
+	{
+		TransitioningMenuAdapter.ControllerButtonMapping back = new TransitioningMenuAdapter.ControllerButtonMapping();
+		back.ControllerButton = Controls.Button.B;
+		back.UiButton = backButton;
+		screen.GetComponent<TransitioningMenuAdapter>().ButtonMappings = new TransitioningMenuAdapter.ControllerButtonMapping[] { back };
 	}
 
 	/* Updates cp on gui with interpolating */

@@ -7,6 +7,26 @@ using UnityEngine;
 public class UniformsScript : MonoBehaviour
 {
 	private readonly float animateDuration = 0.3f;
+	private readonly float tileSpacing = 12f;
+	private readonly int tilesInRow = 10;
+	
+	/// <summary>
+	/// Joins each tile (a child named after its uniform) to the panel, with the uniform's number
+	/// as its item id, and lays the tiles out in rows.
+	/// </summary>
+	void Awake()
+	{
+		UniformsItemButton[] tiles = GetComponentsInChildren<UniformsItemButton>();
+		for(int i = 0; i < tiles.Length; i++)
+		{
+			tiles[i].itemId = (PlayerPurchasedStuff.ItemType)((ItemBase.ItemName)System.Enum.Parse(typeof(ItemBase.ItemName), tiles[i].name) - ItemBase.ItemName.Uniform01);
+			tiles[i].logic = this;
+			tiles[i].transform.localPosition = new Vector3(i % tilesInRow * tileSpacing, -(i / tilesInRow) * tileSpacing, 0);
+			UIButton button = tiles[i].GetComponent<UIButton>();
+			button.scriptWithMethodToInvoke = tiles[i];
+			button.methodToInvoke = "Click";
+		}
+	}
 	
 	/// <summary>
 	/// Puts the tile's uniform on the squad. The tiles carry the uniform's number (0 for Uniform01)

@@ -16,7 +16,7 @@ public class UpgradeLogic : MonoBehaviour
 	
 	/// <summary>
 	/// Joins each line (a child named after its upgrade line) and the Buy button to the panel,
-	/// and lays the lines out from the top.
+	/// and itself to the panel's updater, and lays the lines out from the top.
 	/// </summary>
 	void Awake()
 	{
@@ -34,6 +34,7 @@ public class UpgradeLogic : MonoBehaviour
 		buyButton.scriptWithMethodToInvoke = this;
 		buyButton.methodToInvoke = "BuyButton";
 		transform.parent.GetComponent<UpgradesMenuAdapter>().BuyButton = buyButton;
+		transform.parent.GetComponent<UpgradesSelectionUpdater>().upgradeLogic = this;
 		ShowLines();
 	}
 	

@@ -104,6 +104,7 @@ public class MenuTests
         s.top = top.gameObject.AddComponent<TopBarLogic>();
         s.top.CPAmount = Text("CP", top);
         s.top.MedalAmount = Text("Medals", top);
+        s.top.backButton = Button("Back", top, s.top, "BackButton");
         s.top.mainMenuAdapter = s.mainAdapter = Add<TransitioningMenuAdapter>("MainAdapter", null);
         s.top.squadAdapter = s.squadAdapter = Add<TransitioningMenuAdapter>("SquadAdapter", null);
 
@@ -205,8 +206,6 @@ public class MenuTests
         squad.specialistSelectionPrefab = Panel("squad/SpecialistsPrefab");
         squad.uniformSelectionPrefab = Panel("squad/UniformsPrefab");
         squad.upgradeSelectionPrefab = Panel("squad/UpgradePrefab");
-        squad.upgradeSelectionPrefab.GetComponent<UpgradesSelectionUpdater>().upgradeLogic =
-            squad.upgradeSelectionPrefab.Find("Logic").GetComponent<UpgradeLogic>();
         prefabs.gameObject.SetActive(false);
         return s;
     }
@@ -391,10 +390,8 @@ public class MenuTests
         s.squad.UniformButton();
         UniformsScript logic = GameObject.Find("UniformsPrefab(Clone)").transform.Find("Logic").GetComponent<UniformsScript>();
         Host.Seconds(0.5f);
-        UniformsItemButton tile = Add<UniformsItemButton>("Tile", logic.transform);
-        tile.logic = logic;
-        tile.itemId = (PlayerPurchasedStuff.ItemType)1;
-        tile.Click();
+        Assert.Equal(30, logic.GetComponentsInChildren<UniformsItemButton>().Length);
+        Assert.True(logic.transform.Find("Uniform02").GetComponent<UIButton>().Click());
         Assert.Equal(1, Uniforms.GetUniform());
         Assert.Equal(92000 - UseCommandPoints.getPrice(ItemBase.ItemName.MedicSoldier), CommandPoints.GetCommandPoints());
         Host.Seconds(1.5f);
@@ -447,7 +444,7 @@ public class MenuTests
         Assert.True(musicDown.Click());
         Assert.Equal(0.9f, GameSettings.audioMusicVolume);
         Assert.True(musicDown.transform.parent.Find("MusicUp").GetComponent<UIButton>().Click());
-        s.top.BackButton();
+        Press("B");
         Assert.Equal(TopBarLogic.TopBarState.MapScreen, s.top.GetState());
         Host.Seconds(0.6f);
         Assert.Null(GameObject.Find("OptionsPrefab(Clone)"));

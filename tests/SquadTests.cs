@@ -89,7 +89,6 @@ public class SquadTests
     {
         MenuScene s = Squad(100000);
         MenuTests.Button("Upgrades", s.squadAdapter.transform, s.squad, "GunButton");
-        UIButton back = MenuTests.Button("Back", s.top.transform, s.top, "BackButton");
         MenuProperties.isUsingGamepad = false;
         MenuTests.Press("A");
         Assert.Same(s.squadAdapter, MenuAdapter.CurrentAdapter);
@@ -103,7 +102,7 @@ public class SquadTests
         Assert.Equal(1, PlayerUpgrades.GetLevel(PlayerUpgrades.Type.Armor));
         Assert.NotNull(GameObject.Find("UpgradePrefab(Clone)"));
 
-        Assert.True(back.Click());
+        MenuTests.Press("B");
         Assert.False(panel.enabled);
         Assert.Same(s.squadAdapter, MenuAdapter.CurrentAdapter);
         Assert.Null(Host.lastException);

@@ -107,6 +107,7 @@ public class StateTests
         CommandPoints.SetCommandPoints(12345);
         DogTags.SetDogTags(7);
         PlayerInventory.IncreaseAmountByOne(ItemBase.ItemName.Uniform05);
+        ShopInventory.BuyItem(ItemBase.ItemName.Armor1);
         Uniforms.SetUniform(4);
         PlayerPurchasedStuff.AddItem(PlayerPurchasedStuff.ItemType.medic);
         MenuProperties.SetLevelStars(2, 3);
@@ -156,6 +157,7 @@ public class StateTests
         Assert.Equal(0, MenuProperties.campaignProgress);
         Assert.Equal(0, SoldierStorage.GetLivingSoldierCount());
         Assert.Equal("MainMenuNew", Application.loadedLevelName);
+        Assert.True(ShopInventory.IsItemBuyable(ItemBase.ItemName.Armor1));
         Assert.Null(Host.lastException);
         System.IO.File.Delete(file);
     }
