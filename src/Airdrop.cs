@@ -154,10 +154,12 @@ public class Airdrop : MonoBehaviour
 			itemGO.transform.parent = null;
 		}
 		
-		Renderer renderer = parachuteGO.GetComponentInChildren<Renderer>();
-		// The shader is swapped to a transparent one so the iTween alpha fade can be seen.
-		renderer.material.shader = Shader.Find("Transparent/Diffuse");
-		iTween.FadeTo (parachuteGO.gameObject, 0.0f, parachuteDestroyTime);
+		if (parachuteGO != null) {
+			Renderer renderer = parachuteGO.GetComponentInChildren<Renderer>();
+			// The shader is swapped to a transparent one so the iTween alpha fade can be seen.
+			renderer.material.shader = Shader.Find("Transparent/Diffuse");
+			iTween.FadeTo (parachuteGO.gameObject, 0.0f, parachuteDestroyTime);
+		}
 		
 		Destroy (myTransform.gameObject, parachuteDestroyTime);
 	}

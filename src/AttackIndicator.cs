@@ -91,6 +91,7 @@ public class AttackIndicator : MonoBehaviour
 				// remove it.
 				if((characterBase != null && characterBase.isDead && !characterBase.isWounded) || (levelEndCheck != null && levelEndCheck.IsLevelEnded()))
 				{
+					Destroy(attackIndicatorPlane.renderer.material);
 					Destroy(parentObject);
 					return;
 				}

@@ -384,7 +384,7 @@ public class CameraFollowTarget : MonoBehaviour {
 				centerPointCameraLook = hit.point;
 			}
 			
-			ray = camera.ScreenPointToRay(new Vector2(Screen.width *0.5f, Screen.height * 1f));
+			ray = camera.ScreenPointToRay(new Vector2(Screen.width *0.5f, Screen.height * 0f));
 			
 			hit = new RaycastHit();
 			hitSuccess = Physics.Raycast(ray, out hit, GameSettings.clickHitAccuracy, collMask);
@@ -394,7 +394,7 @@ public class CameraFollowTarget : MonoBehaviour {
 				centerPoint = hit.point;
 			}
 			
-			ray = camera.ScreenPointToRay(new Vector2(Screen.width * 0.5f, Screen.height * 0f));
+			ray = camera.ScreenPointToRay(new Vector2(Screen.width * 0.5f, Screen.height * 1f));
 			
 			hit = new RaycastHit();
 			hitSuccess = Physics.Raycast(ray, out hit, GameSettings.clickHitAccuracy, collMask);

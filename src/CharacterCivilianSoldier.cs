@@ -97,7 +97,7 @@ public class CharacterCivilianSoldier : CharacterCivilian
 			if (civilianSoldiers.Length > 0) {
 				bool soldierFounded = false;
 				for (int i = 0; i < civilianSoldiers.Length; i++) {
-					if (civilianSoldiers[i] != null) {
+					if (civilianSoldiers[i] != null && civilianSoldiers[i] != gameObject) {
 						CharacterCivilianSoldier civilianSok = civilianSoldiers[i].GetComponent<CharacterCivilianSoldier>();
 						
 						if (civilianSok != null && civilianSok.isFollowing == true) {

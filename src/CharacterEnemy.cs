@@ -329,6 +329,7 @@ public class CharacterEnemy : CharacterBase
 				for(int i=0; i<observeTargets.Length; i++){
 					if(observeTargets[i] == target){
 						observeTargets = Functions.RemoveAt(observeTargets, i);
+						i--;
 					}
 				}
 			}
@@ -462,7 +463,7 @@ public class CharacterEnemy : CharacterBase
 					
 					CharacterEnemy enemyGuard = friends[i].GetComponent<CharacterEnemy> ();
 					if(enemyGuard != null && !enemyGuard.isShooting && enemyGuard.canShoot && !enemyGuard.seesEnemy){
-						CharacterEnemyNormal enemyNormal = myTransform.GetComponent<CharacterEnemyNormal>();
+						CharacterEnemyNormal enemyNormal = friends[i].GetComponent<CharacterEnemyNormal>();
 						if(enemyNormal == null || (enemyNormal != null && !enemyNormal.IsDynamicEvadeOn())){
 							enemyGuard.SetShootingTarget(soldierShooter);
 							if(CheckShootingDistance((soldierShooter.position - myTransform.position).sqrMagnitude)){

@@ -221,7 +221,10 @@ public class CharacterEnemyFlamer : CharacterEnemy
             // height comes from the target.
             Vector3 forwardTargetPosition = flamePoint.position + (flamePoint.forward * Vector3.Distance(flamePoint.position,targetPosition));
             targetPosition = new Vector3(forwardTargetPosition.x,targetPosition.y,forwardTargetPosition.z);
-            flame.LookAt(targetPosition);
+            if(flame != null)
+            {
+                flame.LookAt(targetPosition);
+            }
 
             Vector3 myTargetPosition = shootingTarget.position;
             myTargetPosition.y = myTransform.position.y;
@@ -600,18 +603,15 @@ public class CharacterEnemyFlamer : CharacterEnemy
         }
         if (explosionCopy.particleEmitter != null)
         {
-            if (explosionCopy.particleEmitter != null)
+            explosionCopy.particleEmitter.emit = true;
+        }
+        else
+        {
+            for (int i = 0, j = explosionCopy.GetChildCount(); i < j; i++)
             {
-                explosionCopy.particleEmitter.emit = true;
-            }
-            else
-            {
-                for (int i = 0, j = explosionCopy.GetChildCount(); i < j; i++)
+                if (explosionCopy.GetChild(i).particleEmitter != null)
                 {
-                    if (explosionCopy.GetChild(i).particleEmitter != null)
-                    {
-                        explosionCopy.GetChild(i).particleEmitter.emit = true;
-                    }
+                    explosionCopy.GetChild(i).particleEmitter.emit = true;
                 }
             }
         }

@@ -160,7 +160,7 @@ public class CharacterEnemyGrenadier : CharacterEnemySuicide
                     animation["throw"].wrapMode = WrapMode.Once;
                     animation.Play("throw",PlayMode.StopAll);
 
-                    if(throwAudioPosition != null)
+                    if(throwAudioPosition != null && throwAudioPosition.audio != null)
                     {
                         if(throwAudioClips != null && throwAudioClips.Length > 0)
                         {

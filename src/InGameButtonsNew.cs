@@ -382,9 +382,7 @@ public class InGameButtonsNew : MonoBehaviour
         }
         if (Time.realtimeSinceStartup > _currentDelay)
         {
-            // GetButton (not GetButtonDown) is used for BackButton, so holding it fires again each
-            // time the 0.5 s lockout runs out.
-            if (Input.GetKeyDown(KeyCode.Tab) || Input.GetButton("BackButton"))
+            if (Input.GetKeyDown(KeyCode.Tab) || Input.GetButtonDown("BackButton"))
             {
                 _currentDelay = Time.realtimeSinceStartup + _delay;
                 GameObject tempPopup = GameObject.Find("PopupNew(Clone)");

@@ -179,7 +179,6 @@ public class InGameMapMenu : MonoBehaviour {
 				bonusObjectiveText.GetComponent<SpriteText>().Text = " ";
 			} else {
 				firstBonusObjectiveText.GetComponent<SpriteText>().Text = TextManager.GetText(checkTexts[0]).ToUpper();
-				firstBonusObjectiveText.Find("Indicator").renderer.enabled = false;
 			}
 		} else {
 			firstBonusObjectiveText.GetComponent<SpriteText>().Text = " ";

@@ -279,8 +279,6 @@ public class MapScreenLogic : MonoBehaviour
 		blackBackgroundForInfoWindow.transform.renderer.material.color = color;
 		
 		iTween.ColorTo(blackBackgroundForInfoWindow.gameObject, iTween.Hash("color", _color, "time", time, "easeType", "linear"));
-		
-		blackBackgroundForInfoWindow.position = new Vector3(0, 0, 326.1f);
 	}
 	
 	public void InfoWindowHiddenDone()
@@ -798,8 +796,8 @@ public class MapScreenLogic : MonoBehaviour
 			//current mission shows the selected level, in the proper world
 			int currentMission = MenuProperties.campaignProgress - ((MenuProperties.campaignProgress/8) * 8) + (currentWorld * 8);
 			
-			//if the current world is past next level, select last mission
-			if((MenuProperties.nextLevel - 1) / 8 > (currentWorld * 8) )
+			//if the next level lies in a later world, this world is passed: select its last mission
+			if((MenuProperties.nextLevel - 1) / 8 > currentWorld)
 			{
 				if(MenuProperties.nextLevel <= MenuProperties.campaignProgress)
 				{

@@ -84,7 +84,7 @@ public class RankIndicator : MonoBehaviour
         rankIndicator = (Transform)Instantiate(rankIndicator, rankIndicator.position, rankIndicator.rotation);
 
         Rect rect = rankIndicator.guiTexture.pixelInset;
-        float screenRatio = Screen.width / Screen.height;
+        float screenRatio = (float)Screen.width / Screen.height;
         rect.height = Screen.width * scaleFactor;
         rect.width = rect.height * screenRatio;
         // Negative half-size offsets centre the icon on its anchor. For example, a width of 20
@@ -218,7 +218,7 @@ public class RankIndicator : MonoBehaviour
         rankIndicator.guiTexture.texture = RankTextureFetcher.GetTexture(rank, true);
 
         Rect rect = rankIndicator.guiTexture.pixelInset;
-        float screenRatio = Screen.width / Screen.height;
+        float screenRatio = (float)Screen.width / Screen.height;
         rect.height = Screen.width * scaleFactor;
         rect.width = rect.height * screenRatio;
         rect.x = rect.width * -0.5f;

@@ -148,8 +148,7 @@ public static class ShopInventory
 		list.Add(new ShopItem(ItemBase.ItemName.ZombieLevel1, ItemBase.ItemCategory.ZombieLevel, false, 1, 1, "ZOMBIE_LEVEL_1", 150000, 0, false, true, string.Empty));  //150k
 		list.Add(new ShopItem(ItemBase.ItemName.ZombieLevel2, ItemBase.ItemCategory.ZombieLevel, false, 1, 1, "ZOMBIE_LEVEL_2", 150000, 0, false, true, string.Empty));  //150k
 		list.Add(new ShopItem(ItemBase.ItemName.ZombieLevel3, ItemBase.ItemCategory.ZombieLevel, false, 1, 1, "ZOMBIE_LEVEL_3", 150000, 0, false, true, string.Empty));  //150k
-		// Uses the ZOMBIE_LEVEL_3 text key, the same one as the level above.
-		list.Add(new ShopItem(ItemBase.ItemName.ZombieLevel4, ItemBase.ItemCategory.ZombieLevel,  false, 1, 1, "ZOMBIE_LEVEL_3", 150000, 0, false, true, string.Empty));  //150k
+		list.Add(new ShopItem(ItemBase.ItemName.ZombieLevel4, ItemBase.ItemCategory.ZombieLevel,  false, 1, 1, "ZOMBIE_LEVEL_4", 150000, 0, false, true, string.Empty));  //150k
 		
 		//LEGACY
 		list.Add(new ShopItem(ItemBase.ItemName.DeltaForceSoldierUnlock, ItemBase.ItemCategory.SpecialistUnlock, false, 1, 1, "BRIEFING_STORE_ITEM_DESCRIPTION_ARMOR", 180000, 0, false, true, string.Empty));

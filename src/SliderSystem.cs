@@ -69,6 +69,7 @@ public class SliderSystem : MonoBehaviour
 
 			lastPoint =  Input.mousePosition ;
 			mouseStart = lastPoint ;
+			mouseDelta = Vector3.zero;
 
 
 			startPoint = - ((Transform)listItems [currentSelection]).localPosition ;
@@ -127,7 +128,7 @@ public class SliderSystem : MonoBehaviour
 			globalSelector = itemCount + globalSelector ;
 		}
 
-		if (globalSelector > itemCount) {
+		if (globalSelector >= itemCount) {
 			globalSelector  = globalSelector - itemCount ;
 		}
  

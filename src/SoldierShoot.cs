@@ -1019,7 +1019,7 @@ public class SoldierShoot : MonoBehaviour
 							}
 							
 						}
-						else
+						else if(soldiers[i].GetComponent<CharacterSoldier>() != null)
 						{
 							CharacterSoldier target = soldiers[i].GetComponent<CharacterSoldier>();
 						
@@ -1153,7 +1153,7 @@ public class SoldierShoot : MonoBehaviour
 
 
 	/// <summary>
-	/// The thrower is the first tagged soldier that has a CharacterSoldier. Otherwise it is the
+	/// The thrower is the first tagged soldier when it has a CharacterSoldier. Otherwise it is the
 	/// SoldierVehicle. Ammunition is only spent when one of the two exists.
 	/// </summary>
 	private void ShootSpecialWeapon(RaycastHit hit)
@@ -1174,8 +1174,8 @@ public class SoldierShoot : MonoBehaviour
 				gvSoldierObject = gvSoldierVehicle;
 			}
 
-			CharacterSoldier soldier = gvSoldierObject.GetComponent<CharacterSoldier>();
-			SoldierTechnical soldierTechnical = gvSoldierObject.GetComponent<SoldierTechnical>();
+			CharacterSoldier soldier = gvSoldierObject != null ? gvSoldierObject.GetComponent<CharacterSoldier>() : null;
+			SoldierTechnical soldierTechnical = gvSoldierObject != null ? gvSoldierObject.GetComponent<SoldierTechnical>() : null;
 
 			if(soldier != null || soldierTechnical != null)
 			{
@@ -2203,7 +2203,7 @@ public class SoldierShoot : MonoBehaviour
 		{
 			for (int i = 0; i < soldie.Length; i++)
 			{
-				if (maxD < soldie[i].GetComponent<CharacterBase>().maxBulletDistance)
+				if (soldie[i].GetComponent<CharacterBase>() != null && maxD < soldie[i].GetComponent<CharacterBase>().maxBulletDistance)
 				{
 					maxD = soldie[i].GetComponent<CharacterBase>().maxBulletDistance;
 					k = i;

@@ -293,6 +293,10 @@ public class SquadLogic : MonoBehaviour {
 			HideUpgradeSelection();
 			isUpgradeSelectionVisible = false;
 		}
+		if (isUniformSelectionVisible) {
+			HideUniformSelection();
+			isUniformSelectionVisible = false;
+		}
 		DeleteCurrent3DSoldiers();
 		Hide2DObjects();
 		Hide3DObjects();

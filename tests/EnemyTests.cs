@@ -122,11 +122,16 @@ public class EnemyTests
         Scene();
         var s = Soldier("S", Vector3.zero);
         CharacterEnemyFlamer f = Enemy<CharacterEnemyFlamer>("Flamer", V(0f, 30f), 180f);
-        Transform bone = f.transform;
-        foreach (string name in "root_bone/spine_bone/right_arm1_bone/right_arm2_bone/right_arm3_bone/Box003/FlamePoint".Split('/'))
-            bone = Child(name, bone, Vector3.up * 0.2f).transform;
+        // A second flamer has no flame prefab: it goes through its attacks without one.
+        CharacterEnemyFlamer dry = Enemy<CharacterEnemyFlamer>("Dry", V(-10f, 30f), 180f);
+        foreach (CharacterEnemyFlamer each in new[] { f, dry })
+        {
+            Transform bone = each.transform;
+            foreach (string name in "root_bone/spine_bone/right_arm1_bone/right_arm2_bone/right_arm3_bone/Box003/FlamePoint".Split('/'))
+                bone = Child(name, bone, Vector3.up * 0.2f).transform;
+            each.maxShootingDistance = 20f;
+        }
         f.flamePrefab = MissionLevel.Prefab("Flame", typeof(ParticleEmitter), typeof(CountFlameDamage));
-        f.maxShootingDistance = 20f;
         f.explosionPrefab = MissionLevel.Prefab("FlamerExplosion");
         f.particleLeak = Child("Leak", f.transform, Vector3.zero, typeof(ParticleSystem)).transform;
         Host.Seconds(3.5f);
@@ -169,6 +174,9 @@ public class EnemyTests
         Scene();
         var s = Soldier("S", Vector3.zero);
         Type civ = typeof(CharacterCivilianSoldier);
+        // The first tagged civilian is told to follow another civilian: it takes one that is not itself.
+        CharacterCivilianSoldier chained = (CharacterCivilianSoldier)Unit("Civ0", "CivilianSoldier", V(-3f, 44f), 0f, civ).GetComponent(civ);
+        chained.isFollowOtherCivilian = true;
         CharacterCivilianSoldier first = (CharacterCivilianSoldier)Unit("Civ1", "CivilianSoldier", V(0f, 40f), 0f, civ).GetComponent(civ);
         CharacterCivilianSoldier second = (CharacterCivilianSoldier)Unit("Civ2", "CivilianSoldier", V(3f, 42f), 0f, civ).GetComponent(civ);
         second.targetToFollow = first.gameObject;
@@ -186,6 +194,7 @@ public class EnemyTests
         Assert.InRange((first.transform.position - s.transform.position).magnitude, 6f, 10f);
         Assert.InRange((second.transform.position - first.transform.position).magnitude, 3f, 6f);
         Assert.False(first.isMoving || second.isMoving);
+        Assert.True(chained.targetToFollow != chained.gameObject && (chained.transform.position - s.transform.position).magnitude < 25f);
         Assert.Null(Host.lastException);
     }
 

@@ -83,6 +83,12 @@ public class GroundTests
         Host.Seconds(5f);
         Assert.Equal("7 0 1 2 3", Texts(labels));
         Assert.Equal(-24f, strip.transform.position.x, 3);
+        // A tap after the flick leaves the strip where it is.
+        Host.SetMouseButton(0, true);
+        Host.Frame();
+        Host.SetMouseButton(0, false);
+        Host.Seconds(5f);
+        Assert.Equal("7 0 1 2 3", Texts(labels));
     }
 
     private static string Texts(TextMesh[] labels)

@@ -220,6 +220,7 @@ public class HudTests
         Host.Seconds(0.6f);
         Assert.Equal("map_level1", menu.mapTextureTransform.renderer.material.GetTexture("_MainTex").name);
         Assert.Equal("KILL ALL ENEMIES", Text(menu.firstMainObjectiveText));
+        Assert.True(menu.firstBonusObjectiveText.Find("Indicator").renderer.enabled);
         Assert.Equal(3, map.GetSquadMarkers().Length);
         Assert.Empty(map.GetEnemyMarkers());
 

@@ -234,7 +234,14 @@ public class MenuTests
     [Fact]
     public void MapChoosesWorldMissionAndDifficultyShowsBriefingAndGoesOnToSquad()
     {
-        MenuScene s = BuildMenu(12, 3);
+        // A passed world shows its last mission: level 20 lies in world 2, so world 1 shows 15.
+        MenuScene s = BuildMenu(22, 20);
+        Host.Frames(2);
+        Assert.True(s.pageLeft.Click());
+        Host.Seconds(0.6f);
+        Assert.Equal(15, s.map.GetCurrentMission());
+
+        s = BuildMenu(12, 3);
         Host.Frames(2);
         Assert.Equal("3. " + Upper("LEVEL_3_TITLE"), s.map.missionName.GetComponent<SpriteText>().Text);
 

@@ -89,6 +89,11 @@ public class MissionTests
         lead.position = new Vector3(495f, 0f, 20f);
         Host.Seconds(8f);
         Assert.InRange(cam.position.x, 200f, 450f);
+        // Far up the level the top edge of the view stays on the 1000 x 1000 ground.
+        lead.position = new Vector3(0f, 0f, 495f);
+        Host.Seconds(8f);
+        Ray top = m.mainCamera.camera.ScreenPointToRay(new Vector3(Screen.width * 0.5f, Screen.height, 0f));
+        Assert.InRange(top.origin.z - top.direction.z * top.origin.y / top.direction.y, 400f, 500f);
     }
 
     [Fact]
@@ -173,6 +178,27 @@ public class MissionTests
     }
 
     [Fact]
+    public void AHelicopterInTheSquadLeavesStickAimToTheSoldiersAndAloneThrowsNoSpecialWeapon()
+    {
+        MissionLevel m = Level();
+        GameObject helicopter = new GameObject("Helicopter", typeof(SoldierHelicopter));
+        helicopter.tag = "Soldier";
+        Host.Seconds(1.5f);
+        Host.SetAxis("RStickY", 1f);
+        Host.Seconds(1f);
+        Host.SetAxis("RStickY", 0f);
+        Assert.NotNull(GameObject.Find("SoldierBullet(Clone)"));
+        Assert.Null(Host.lastException);
+
+        // With the helicopter alone in the squad and no vehicle, a special weapon is not thrown.
+        foreach (CharacterSoldier s in m.soldiers) s.tag = "Untagged";
+        PlayerInventory.AddAmount(ItemBase.ItemName.Grenade, 1);
+        Click(m, m.enemy.transform.position + Vector3.up * 1.5f, 1);
+        Assert.Equal(1, PlayerInventory.GetAmount(ItemBase.ItemName.Grenade));
+        Assert.Null(Host.lastException);
+    }
+
+    [Fact]
     public void BarrelCameraPicksTheNearestTargetInSight()
     {
         MissionLevel m = Level();
@@ -194,6 +220,7 @@ public class MissionTests
         Assert.True(badge.enabled);
         Vector3 screen = LevelStatics.myMainCamera.WorldToScreenPoint(m.soldiers[0].transform.position);
         Assert.Equal(screen.x / Screen.width, badge.transform.position.x, 3);
+        Assert.Equal(badge.pixelInset.height * Screen.width / Screen.height, badge.pixelInset.width, 3);
         m.soldiers[0].ShowHealthBar();
         Host.Seconds(1f);
         Assert.Equal(0f, badge.color.a);
