@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The jobs of the first files in the build: cameras, gamepad, slider, audio volumes, text and quads.</summary>
+/// <summary>Cameras, gamepad, slider, audio volumes, text and quads.</summary>
 [Collection("engine")]
 public class GroundTests
 {

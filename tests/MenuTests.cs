@@ -26,7 +26,7 @@ class MenuScene
 }
 
 /// <summary>
-/// The menus (jobs 6 to 9 and 13): map, squad screen, top bar, options, gamepad adapters, popups,
+/// The menus: map, squad screen, top bar, options, gamepad adapters, popups,
 /// greyed labels and CJK fonts, through the frame loop, the EZ GUI replacement and iTween.
 /// </summary>
 [Collection("engine")]

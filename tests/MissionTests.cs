@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>The mission's jobs through the frame loop, on the level that the start builds.</summary>
+/// <summary>The mission through the frame loop, on the level that the start builds.</summary>
 [Collection("engine")]
 public class MissionTests
 {

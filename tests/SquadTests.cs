@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The squad screen's panels (job 7, 9, 10): hiring a specialist, buying upgrades, and the gamepad
+/// The squad screen's panels: hiring a specialist, buying upgrades, and the gamepad
 /// focus while a panel is open, in the menu scene of MenuTests.
 /// </summary>
 [Collection("engine")]

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Shared state, economy and saving (jobs 1 to 5, 10, 11 and 12), through the game's own classes.
+/// Shared state, economy and saving, through the game's own classes.
 /// </summary>
 [Collection("engine")]
 public class StateTests
