@@ -347,11 +347,11 @@ public static class AchievementAgent
 		{
 			if (Steamworks.SteamUserStats.RequestCurrentStats())
 			{
-				int ach;
-				Steamworks.SteamUserStats.GetStat(tag, out ach);
-				ach = ach + increase;
-				Steamworks.SteamUserStats.SetStat(tag, ach);
-				bool tmp = Steamworks.SteamUserStats.StoreStats();
+				int statValue;
+				Steamworks.SteamUserStats.GetStat(tag, out statValue);
+				statValue = statValue + increase;
+				Steamworks.SteamUserStats.SetStat(tag, statValue);
+				Steamworks.SteamUserStats.StoreStats();
 			}
 		}
 
@@ -372,9 +372,9 @@ public static class AchievementAgent
 	{
 		// For this achievement the counter holds a bit mask of owned uniforms, not a count:
 		// uniforms 0, 2 and 3 give 1 + 4 + 8 = 13.
-		int numberOfUniformsPlayerOwns = currentNumberCount[(int)AchievementType.UPDATE01ACHIEVEMENT];
+		int ownedUniformsMask = currentNumberCount[(int)AchievementType.UPDATE01ACHIEVEMENT];
 		//convert this number to binary
-		BitArray bitsOfUniforms = ToBinary(numberOfUniformsPlayerOwns);
+		BitArray bitsOfUniforms = ToBinary(ownedUniformsMask);
 		// The index must be 0 to 31; BitArray.Set throws ArgumentOutOfRangeException outside the
 		// 32 bits of one int.
 		bitsOfUniforms.Set(numberOfUniform, true);

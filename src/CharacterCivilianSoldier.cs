@@ -71,11 +71,11 @@ public class CharacterCivilianSoldier : CharacterCivilian
 			
 			// rotate to target when the character is not moving
 			if (!isMoving && targetToFollow != null && updateLookAtSkipCounter % GameSettings.updateLookAtSkipCount == 0) {
-				Vector3 dir = targetToFollow.transform.position;
+				Vector3 lookAtPoint = targetToFollow.transform.position;
 				// Keeping the civilian's own height makes LookAt turn only around the vertical
 				// axis.
-				dir.y = myTransform.position.y;
-				myTransform.LookAt(dir);
+				lookAtPoint.y = myTransform.position.y;
+				myTransform.LookAt(lookAtPoint);
 			}
 		}
 		
@@ -98,9 +98,9 @@ public class CharacterCivilianSoldier : CharacterCivilian
 				bool soldierFounded = false;
 				for (int i = 0; i < civilianSoldiers.Length; i++) {
 					if (civilianSoldiers[i] != null && civilianSoldiers[i] != gameObject) {
-						CharacterCivilianSoldier civilianSok = civilianSoldiers[i].GetComponent<CharacterCivilianSoldier>();
+						CharacterCivilianSoldier civilianSoldier = civilianSoldiers[i].GetComponent<CharacterCivilianSoldier>();
 						
-						if (civilianSok != null && civilianSok.isFollowing == true) {
+						if (civilianSoldier != null && civilianSoldier.isFollowing == true) {
 							soldierFounded = true;
 							SetNewCivilianToFollow(civilianSoldiers[i]);
 							break;

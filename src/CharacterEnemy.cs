@@ -231,8 +231,8 @@ public class CharacterEnemy : CharacterBase
 	/// <summary>
 	/// The argument is a squared distance, compared against the squared maximum distance.
 	/// </summary>
-	protected bool CheckShootingDistance(float distance){
-		if(distance < maxShootingDistance*maxShootingDistance){
+	protected bool CheckShootingDistance(float sqrDistance){
+		if(sqrDistance < maxShootingDistance*maxShootingDistance){
 			return true;
 		}
 		return false;

@@ -139,11 +139,11 @@ public class CharacterEnemyFlamer : CharacterEnemy
                     {
                         if(isRunAndExplosion == true)
                         {
-                            base.animation.CrossFade("run");
+                            animation.CrossFade("run");
                         }
                         else
                         {
-                            base.animation.CrossFade(moveAnimationName);
+                            animation.CrossFade(moveAnimationName);
                         }
                     }
                 }
@@ -242,8 +242,7 @@ public class CharacterEnemyFlamer : CharacterEnemy
     {
         if(isShooting == false)
         {
-            Transform target = null;
-            target = Observe();
+            Transform target = Observe();
 
             if(target != null)
             {
@@ -259,10 +258,8 @@ public class CharacterEnemyFlamer : CharacterEnemy
                 }
                 SetShootingTarget(target);
                 
-                // This holds the squared distance, and CheckShootingDistance receives that squared
-                // value.
-                float distance = (shootingTarget.position - myTransform.position).sqrMagnitude;
-                if(distance > observeGoToDistance * observeGoToDistance)
+                float sqrDistance = (shootingTarget.position - myTransform.position).sqrMagnitude;
+                if(sqrDistance > observeGoToDistance * observeGoToDistance)
                 {
                     SetMovementTarget(target.position);
                     navAgent.SetDestination(GetMovementTarget());
@@ -274,27 +271,26 @@ public class CharacterEnemyFlamer : CharacterEnemy
                     isMoving = false;
                 }
 
-                if(CheckShootingDistance(distance) == true)
+                if(CheckShootingDistance(sqrDistance) == true)
                 {
-                    Vector3 localTargetTransform = shootingTarget.position;
-                    Vector3 localEnemyTransform = myTransform.position;
+                    Vector3 targetPoint = shootingTarget.position;
+                    Vector3 enemyPoint = myTransform.position;
                     // Both ray ends are lifted by the target's collider height, so the ray runs
                     // level at about chest height.
-                    localTargetTransform.y += shootingTarget.collider.bounds.size.y*0.85f;
-                    localEnemyTransform.y += shootingTarget.collider.bounds.size.y*0.85f;
+                    targetPoint.y += shootingTarget.collider.bounds.size.y*0.85f;
+                    enemyPoint.y += shootingTarget.collider.bounds.size.y*0.85f;
 
                     RaycastHit hit;
                     hit = new RaycastHit();
 
-                    Vector3 direction = localTargetTransform - localEnemyTransform;
+                    Vector3 direction = targetPoint - enemyPoint;
 
-                    // Despite the name, this mask lists the layers that block the ray; any hit on
-                    // them cancels the attack.
-                    int ignoreIndexes = 1 << LayerMask.NameToLayer("Ground") | 1 << LayerMask.NameToLayer("Props and Buildings") 
+                    // Any hit on these layers cancels the attack.
+                    int blockingLayerMask = 1 << LayerMask.NameToLayer("Ground") | 1 << LayerMask.NameToLayer("Props and Buildings") 
                         | 1 << LayerMask.NameToLayer("Vegetation") | 1 << LayerMask.NameToLayer("Destructible Buildings")
                         | 1 << LayerMask.NameToLayer("EnemyVehicles") | 1 << LayerMask.NameToLayer("BlockBullet");
 
-                    if (Physics.Raycast(localEnemyTransform, direction, out hit, Vector3.Distance(localTargetTransform, localEnemyTransform), ignoreIndexes) == false
+                    if (Physics.Raycast(enemyPoint, direction, out hit, Vector3.Distance(targetPoint, enemyPoint), blockingLayerMask) == false
                         && LevelStatics.myMainCamera != null)
                     {
                         Vector3 checkCanShootRendererPoint = checkCanShootRenderer != null
@@ -408,7 +404,7 @@ public class CharacterEnemyFlamer : CharacterEnemy
         isMoving = false;
         StartCoroutine(WaitToEndFlamerAttack(animation[attackAnimationName].length + 0.2f));
 
-        base.animation.CrossFade(attackAnimationName);
+        animation.CrossFade(attackAnimationName);
 
         if(target != null)
         {
@@ -538,9 +534,9 @@ public class CharacterEnemyFlamer : CharacterEnemy
         evadePoint *= 20f;
 
         RaycastHit hit;
-        int shadowRaycastLayerMask = (1 << LayerMask.NameToLayer("Ground"));
+        int groundLayerMask = 1 << LayerMask.NameToLayer("Ground");
         Vector3 floorRayCenter = myTransform.position + (evadePoint + new Vector3(0f, 50f, 0f));
-        if (Physics.Raycast(floorRayCenter, Vector3.down, out hit, 100, shadowRaycastLayerMask))
+        if (Physics.Raycast(floorRayCenter, Vector3.down, out hit, 100, groundLayerMask))
         {
             SetMovementTarget(hit.point);
 

@@ -64,7 +64,7 @@ public class CharacterEnemyGrenadier : CharacterEnemySuicide
                 {
                     if(isActuallyMoving() == true)
                     {
-                        base.animation.CrossFade("run");
+                        animation.CrossFade("run");
                     }
                 }
 
@@ -292,7 +292,7 @@ public class CharacterEnemyGrenadier : CharacterEnemySuicide
         yield return new WaitForSeconds(seconds);
         if(someTransform != null)
         {
-            ParticleEmitter particleEmitter = (ParticleEmitter)someTransform.GetComponent<ParticleEmitter>();
+            ParticleEmitter particleEmitter = someTransform.GetComponent<ParticleEmitter>();
             if(particleEmitter != null)
             {
                 someTransform.GetComponent<ParticleEmitter>().emit = false;
