@@ -94,15 +94,15 @@ public class Airdrop : MonoBehaviour
 	
 		hasCollided = true;
 		
-		bool doLanding = false;
+		bool skipLanding = false;
 		// Fewer than two children means the parachute or item is gone, and then no landing effect
 		// is made.
 		if (myTransform.childCount < 2) {
 			// do not make the landing effect if the object has no parachute or item
-			doLanding = true;
+			skipLanding = true;
 		}
 		
-		if (!doLanding)
+		if (!skipLanding)
 		{
 			Transform effectTransform = (Transform) Instantiate(landingEffect, myTransform.position + new Vector3(0.0f, 0.5f, 0.0f), landingEffect.rotation);
 			
@@ -158,7 +158,7 @@ public class Airdrop : MonoBehaviour
 			Renderer renderer = parachuteGO.GetComponentInChildren<Renderer>();
 			// The shader is swapped to a transparent one so the iTween alpha fade can be seen.
 			renderer.material.shader = Shader.Find("Transparent/Diffuse");
-			iTween.FadeTo (parachuteGO.gameObject, 0.0f, parachuteDestroyTime);
+			iTween.FadeTo (parachuteGO, 0.0f, parachuteDestroyTime);
 		}
 		
 		Destroy (myTransform.gameObject, parachuteDestroyTime);

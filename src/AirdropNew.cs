@@ -48,13 +48,13 @@ public class AirdropNew : MonoBehaviour
 		
 		hasCollided = true;
 		
-		bool doLanding = false;
+		bool skipLanding = false;
 		if (myTransform.childCount < 2) {
 			// do not make the landing effect if the object has no parachute or item
-			doLanding = true;
+			skipLanding = true;
 		}
 		
-		if (!doLanding)
+		if (!skipLanding)
 		{
 			Transform effectTransform = (Transform) Instantiate(landingEffect, myTransform.position + new Vector3(0.0f, 0.5f, 0.0f), landingEffect.rotation);
 			
@@ -97,7 +97,7 @@ public class AirdropNew : MonoBehaviour
 		if (parachute != null) {
 			Renderer renderer = parachute.GetComponentInChildren<Renderer>();
 			renderer.material.shader = Shader.Find("Transparent/Diffuse");
-			iTween.FadeTo (parachute.gameObject, 0.0f, parachuteDestroyTime);
+			iTween.FadeTo (parachute, 0.0f, parachuteDestroyTime);
 		}
 		Destroy (myTransform.gameObject, parachuteDestroyTime);
 	}

@@ -115,8 +115,7 @@ public class Airsupport : MonoBehaviour
 
     public bool IsAirsupportAvailable()
     {
-        bool b = airsupportEnabled;
-        return b;
+        return airsupportEnabled;
     }
 	
 }

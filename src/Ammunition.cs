@@ -106,9 +106,9 @@ public class Ammunition : MonoBehaviour
 				}
 				
 				if (MenuProperties.nextMissionIsZombie) {
-					GameObject map = GameObject.FindGameObjectWithTag("LevelEnd");
-					if (map != null) {
-						ZombieEndCheck missionCheck = map.transform.GetComponent<ZombieEndCheck>();
+					GameObject levelEnd = GameObject.FindGameObjectWithTag("LevelEnd");
+					if (levelEnd != null) {
+						ZombieEndCheck missionCheck = levelEnd.transform.GetComponent<ZombieEndCheck>();
 						if (missionCheck != null) {
 							// On zombie missions the drop's slot is freed by the index given
 							// before.
@@ -141,9 +141,9 @@ public class Ammunition : MonoBehaviour
 	public void SetZombieAirDropIndex(int index)
 	{
 		zombieAirDropIndex = index;
-		GameObject map = GameObject.FindGameObjectWithTag("LevelEnd");
-		if (map != null) {
-			ZombieEndCheck missionCheck = map.transform.GetComponent<ZombieEndCheck>();
+		GameObject levelEnd = GameObject.FindGameObjectWithTag("LevelEnd");
+		if (levelEnd != null) {
+			ZombieEndCheck missionCheck = levelEnd.transform.GetComponent<ZombieEndCheck>();
 			if (missionCheck != null) {
 				missionCheck.ActivateAirDrop();
 			}

@@ -115,9 +115,9 @@ public class AttackIndicator : MonoBehaviour
 					
 					if(!isInWater)
 					{
-						int ignoredLayers = 1 << LayerMask.NameToLayer("Ground");
+						int groundLayerMask = 1 << LayerMask.NameToLayer("Ground");
 						Vector3 newPos = myTransform.position + new Vector3(0, 3, 0);
-						if(Physics.Raycast(newPos, Vector3.down, out rayHit, 50, ignoredLayers))
+						if(Physics.Raycast(newPos, Vector3.down, out rayHit, 50, groundLayerMask))
 						{
 							// More than 0.5 above the ground hit means the unit is raised, so the
 							// marker follows the unit instead; layer 25 always snaps to ground.
@@ -256,9 +256,9 @@ public class AttackIndicator : MonoBehaviour
 		{
 			//先设定位置与转向
 			parentObject.transform.position = myTransform.position;
-			int ignoredLayers = 1 << LayerMask.NameToLayer("Ground");
+			int groundLayerMask = 1 << LayerMask.NameToLayer("Ground");
 			Vector3 newPos = myTransform.position + new Vector3(0, 3, 0);
-			if(Physics.Raycast(newPos, Vector3.down, out rayHit, 50, ignoredLayers))
+			if(Physics.Raycast(newPos, Vector3.down, out rayHit, 50, groundLayerMask))
 			{
 				parentObject.transform.position = rayHit.point + new Vector3(0, yIncrease, 0);
 				parentObject.transform.rotation = Quaternion.FromToRotation(Vector3.up, rayHit.normal);

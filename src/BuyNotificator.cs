@@ -68,7 +68,7 @@ public class BuyNotificator
 			PlayerUpgrades.Type type = (PlayerUpgrades.Type)i;
 			int level = PlayerUpgrades.GetLevel(type);
 
-			if (level < 5)
+			if (level < PlayerUpgrades.MAXLEVEL)
 			{
 				int price = 0;
 

@@ -38,9 +38,9 @@ public class CharFinder : MonoBehaviour
             if (chars.ContainsKey(current) == false)
             {
                 chars.Add(current, 1);
-                char tmp = (char)current;
-                sw.Write(tmp);
-                Debug.Log(tmp);
+                char character = (char)current;
+                sw.Write(character);
+                Debug.Log(character);
             }
         }
         sw.Close();

@@ -8,7 +8,7 @@ using UnityEngine;
 public class GamepadState
 {
     /// <summary>
-    /// Unused by the shown code.
+    /// Unused.
     /// </summary>
     private const float s_buttonThreshold = 0f;
     private static string[] s_buttonNames;
@@ -49,7 +49,7 @@ public class GamepadState
             // these are skipped for triggers because we don't want to get
             // final values, but instead want to update the value during
             // axis updating
-            if (i == 6 || i == 7)
+            if (i == (int)Controls.Button.LT || i == (int)Controls.Button.RT)
                 continue;
             m_buttonState[i] = Input.GetButton(s_buttonNames[i]);
         }

@@ -25,7 +25,7 @@ public class InGameMenuItemButtonNew : MonoBehaviour
         scriptToCall = InGameMenu.GetComponent<InGameMenuNew>();
         // Only the x scale is kept and reused for all three axes, so the parent is assumed to be
         // uniformly scaled.
-        parentOriginalScale = transform.parent.transform.localScale.x;
+        parentOriginalScale = transform.parent.localScale.x;
     }
 
     void Update()

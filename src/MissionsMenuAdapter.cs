@@ -101,8 +101,8 @@ public class MissionsMenuAdapter : TransitioningMenuAdapter
         int mission = m_mapLogic.GetCurrentMission();
         // Missions are one-based and grouped 8 per world. For example, mission 11 gives (10 % 8) +
         // 1 = 3, so the path ends in "L3". Mission 0 gives -1 % 8 = -1 and level 0.
-        int worldNum = (mission - 1)%8; // number of stages in a world..
-        return worldNum + 1;
+        int levelIndex = (mission - 1)%8; // number of stages in a world..
+        return levelIndex + 1;
     }
     
     private bool IsMissionSelected()
@@ -111,7 +111,7 @@ public class MissionsMenuAdapter : TransitioningMenuAdapter
         {
             // A mission counts as selected only when the selected button invokes a
             // MapLevelSelectLogic.
-            return (object)m_selected.scriptWithMethodToInvoke is MapLevelSelectLogic;
+            return m_selected.scriptWithMethodToInvoke is MapLevelSelectLogic;
         }
         return false;
     }

@@ -149,23 +149,21 @@ public class SliderSystem : MonoBehaviour
 
 		for (int i=0; i<transform.GetChildCount(); i++) {
 
-			int tObj = 1 ;
-
 			// Child i shows the number globalSelector - 2 + i wrapped into 0..itemCount-1, so the
 			// middle child of five shows globalSelector; with globalSelector 0 the labels read
 			// 6,7,0,1,2.
-			tObj = globalSelector - 2 + i;
+			int labelNumber = globalSelector - 2 + i;
 
-			if (tObj > itemCount-1) {
-				tObj -=itemCount;
+			if (labelNumber > itemCount-1) {
+				labelNumber -=itemCount;
 			}
 			
-			if (tObj < 0) {
-				tObj = itemCount + tObj ;
+			if (labelNumber < 0) {
+				labelNumber = itemCount + labelNumber ;
 			}
 
-			TextMesh oo = ((Transform)((Transform)listItems[i]).GetChild(0)).gameObject.GetComponent<TextMesh>();
-			oo.text = tObj.ToString() ;
+			TextMesh label = ((Transform)listItems[i]).GetChild(0).gameObject.GetComponent<TextMesh>();
+			label.text = labelNumber.ToString() ;
 		}
 
 	}

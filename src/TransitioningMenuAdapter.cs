@@ -90,7 +90,7 @@ public class TransitioningMenuAdapter : MenuAdapter
         base.Start();
         // Runs in Start, after every initializer's Awake has appended its entries. Dictionary.Add
         // throws on a duplicate trigger or controller button, and on a null trigger.
-        TransactionsToDictionary();
+        TransitionsToDictionary();
         ButtonMappingsToDictionary();
     }
 
@@ -149,7 +149,7 @@ public class TransitioningMenuAdapter : MenuAdapter
         base.OnButtonPress(button);
     }
     
-    private void TransactionsToDictionary()
+    private void TransitionsToDictionary()
     {
         for(int i = 0; i < Transitions.Length; i++)
         {
