@@ -340,9 +340,9 @@ public class CameraFollowTarget : MonoBehaviour {
 			
 			myLevelBoundsTestCollider = Instantiate(levelBoundsTestCollider, target.position, levelBoundsTestCollider.transform.rotation) as GameObject;
 			
-			Vector3 point = Vector3.zero;
-			Vector3 point2 = Vector3.zero;
-			Vector3 centerPoint = Vector3.zero;
+			Vector3 topLeftPoint = Vector3.zero;
+			Vector3 topRightPoint = Vector3.zero;
+			Vector3 bottomCenterPoint = Vector3.zero;
 			Vector3 centerPointCameraLook = Vector3.zero;
 			Vector3 topPoint = Vector3.zero;
 			
@@ -361,7 +361,7 @@ public class CameraFollowTarget : MonoBehaviour {
 			
 			if (hitSuccess) 
 			{
-				point = hit.point;
+				topLeftPoint = hit.point;
 			}
 			
 			ray = camera.ScreenPointToRay(new Vector2(Screen.width * 1, Screen.height * 1));
@@ -371,7 +371,7 @@ public class CameraFollowTarget : MonoBehaviour {
 			
 			if (hitSuccess) 
 			{
-				point2 = hit.point;
+				topRightPoint = hit.point;
 			}
 			
 			ray = camera.ScreenPointToRay(new Vector2(Screen.width * 0.5f, Screen.height * 0.5f));
@@ -391,7 +391,7 @@ public class CameraFollowTarget : MonoBehaviour {
 			
 			if (hitSuccess) 
 			{
-				centerPoint = hit.point;
+				bottomCenterPoint = hit.point;
 			}
 			
 			ray = camera.ScreenPointToRay(new Vector2(Screen.width * 0.5f, Screen.height * 1f));
@@ -410,14 +410,14 @@ public class CameraFollowTarget : MonoBehaviour {
 			float cornerDist = 0;
 			
 			// A point left at Vector3.zero means its ray missed, so that margin stays 0.
-			if(point != Vector3.zero && point2 != Vector3.zero)
-				cornerDist = Vector3.Distance(point, point2) * 0.5f;
+			if(topLeftPoint != Vector3.zero && topRightPoint != Vector3.zero)
+				cornerDist = Vector3.Distance(topLeftPoint, topRightPoint) * 0.5f;
 			
 			float distCenterToCenterBottom = 0;
 			float distCenterToTopCenter = 0;
 			
-			if(centerPointCameraLook != Vector3.zero && centerPoint != Vector3.zero)
-				distCenterToCenterBottom = Vector3.Distance(centerPointCameraLook, centerPoint);
+			if(centerPointCameraLook != Vector3.zero && bottomCenterPoint != Vector3.zero)
+				distCenterToCenterBottom = Vector3.Distance(centerPointCameraLook, bottomCenterPoint);
 			
 			if(centerPointCameraLook != Vector3.zero && topPoint != Vector3.zero)
 				distCenterToTopCenter = Vector3.Distance(centerPointCameraLook, topPoint);

@@ -187,7 +187,7 @@ public class InGameButtonsNew : MonoBehaviour
         GameObject musicObj = GameObject.FindGameObjectWithTag("LevelMusic");
         if(musicObj != null)
         {
-            levelMusic = (LevelMusic) musicObj.GetComponent<LevelMusic>();
+            levelMusic = musicObj.GetComponent<LevelMusic>();
         }
         // The buttons come in once the level has begun.
         StartCoroutine(DebugStart());
@@ -204,8 +204,8 @@ public class InGameButtonsNew : MonoBehaviour
 
     void DriveMissionInit()
     {
-        (mapButton.GetComponent<UIActionBtn>() as UIButton).SetControlState(UIButton.CONTROL_STATE.DISABLED);
-        (mapButton.GetComponent<UIActionBtn>() as SpriteRoot).Color = new Color(0.2f, 0.2f, 0.2f, 1.0f);        
+        mapButton.GetComponent<UIActionBtn>().SetControlState(UIButton.CONTROL_STATE.DISABLED);
+        mapButton.GetComponent<UIActionBtn>().Color = new Color(0.2f, 0.2f, 0.2f, 1.0f);        
     }
 
 	// Update is called once per frame
@@ -724,11 +724,11 @@ public class InGameButtonsNew : MonoBehaviour
                 // must always be followed by a show; two hides in a row would shift them twice.
                 iTween.MoveTo(tutorialTextBox.gameObject, iTween.Hash("position", tutorialTextBox.position + hidePos, "time", InGameButtonsNew.buttonHideTime, "ignoretimescale", true));
 
-                GameObject tempGameObj = GameObject.FindGameObjectWithTag("TutorialHand"); 
-                if(tempGameObj != null)
+                GameObject tutorialHand = GameObject.FindGameObjectWithTag("TutorialHand"); 
+                if(tutorialHand != null)
                 {
-                    tempGameObj.GetComponent<TutorialHand>().Pause();
-                    iTween.MoveTo(tempGameObj, iTween.Hash("position", tempGameObj.transform.position + hidePos, "time", InGameButtonsNew.buttonHideTime, "ignoretimescale", true));
+                    tutorialHand.GetComponent<TutorialHand>().Pause();
+                    iTween.MoveTo(tutorialHand, iTween.Hash("position", tutorialHand.transform.position + hidePos, "time", InGameButtonsNew.buttonHideTime, "ignoretimescale", true));
                 }
             }
 		}
@@ -751,11 +751,11 @@ public class InGameButtonsNew : MonoBehaviour
         	if(isTutorial)
             {
                 tutorialTextBox.position += hidePos;
-                GameObject tempGameObj = GameObject.FindGameObjectWithTag("TutorialHand"); 
-                if(tempGameObj != null)
+                GameObject tutorialHand = GameObject.FindGameObjectWithTag("TutorialHand"); 
+                if(tutorialHand != null)
                 {
-                    tempGameObj.GetComponent<TutorialHand>().Pause();
-                    tempGameObj.transform.position += hidePos;
+                    tutorialHand.GetComponent<TutorialHand>().Pause();
+                    tutorialHand.transform.position += hidePos;
                 }
             }
 		}
@@ -794,11 +794,11 @@ public class InGameButtonsNew : MonoBehaviour
             if (isTutorial)
             {
                 iTween.MoveTo(tutorialTextBox.gameObject, iTween.Hash("position", tutorialTextBox.position - hidePos, "time", InGameButtonsNew.buttonHideTime, "ignoretimescale", true));
-                GameObject tempGameObj = GameObject.FindGameObjectWithTag("TutorialHand");
-                if (tempGameObj != null)
+                GameObject tutorialHand = GameObject.FindGameObjectWithTag("TutorialHand");
+                if (tutorialHand != null)
                 {
-                    tempGameObj.GetComponent<TutorialHand>().Unpause();
-                    iTween.MoveTo(tempGameObj, iTween.Hash("position", tempGameObj.transform.position - hidePos, "time", InGameButtonsNew.buttonHideTime, "ignoretimescale", true));
+                    tutorialHand.GetComponent<TutorialHand>().Unpause();
+                    iTween.MoveTo(tutorialHand, iTween.Hash("position", tutorialHand.transform.position - hidePos, "time", InGameButtonsNew.buttonHideTime, "ignoretimescale", true));
                 }
             }
 		}
@@ -824,11 +824,11 @@ public class InGameButtonsNew : MonoBehaviour
             if (isTutorial)
             {
                 tutorialTextBox.position -= hidePos;
-                GameObject tempGameObj = GameObject.FindGameObjectWithTag("TutorialHand");
-                if (tempGameObj != null)
+                GameObject tutorialHand = GameObject.FindGameObjectWithTag("TutorialHand");
+                if (tutorialHand != null)
                 {
-                    tempGameObj.GetComponent<TutorialHand>().Unpause();
-                    tempGameObj.transform.position -= hidePos;
+                    tutorialHand.GetComponent<TutorialHand>().Unpause();
+                    tutorialHand.transform.position -= hidePos;
                 }
             }
 		}

@@ -277,12 +277,12 @@ public class SoldierMove : MonoBehaviour
                     // The soldier uses the complete function on a stationary touch or whenever the
                     // path is not reset.
                     StartCoroutine(WaitToStartMoving(waitingTime, characterSoldier,
-                    gotoPosition, resetPathFlag, isStationaryTouch || !resetPathFlag ? true : false));
+                    gotoPosition, resetPathFlag, isStationaryTouch || !resetPathFlag));
                 }
                 else
                 {
                     StartCoroutine(WaitToStartMoving(waitingTime, characterSoldier,
-                    gotoPosition + offsetPositions[i], resetPathFlag , isStationaryTouch || !resetPathFlag ? true : false));
+                    gotoPosition + offsetPositions[i], resetPathFlag , isStationaryTouch || !resetPathFlag));
                 }                
             }
         }
@@ -295,7 +295,7 @@ public class SoldierMove : MonoBehaviour
 
     private void InstantiateOnlyGotoIndicator(Ray ray)
     {
-        bool raycastFlag = false;
+        bool hasGotoPosition = false;
         RaycastHit hit = new RaycastHit();
         // These layers can be hit, but only hits tagged Water or Terrain set a target. Clicks on
         // buildings, vehicles or soldiers place no indicator.
@@ -307,12 +307,12 @@ public class SoldierMove : MonoBehaviour
         {
             if (hit.collider.CompareTag("Water") || hit.collider.CompareTag("Terrain"))
             {
-                raycastFlag = true;
+                hasGotoPosition = true;
                 gotoPosition = hit.point;
             }
         }
 
-        if (raycastFlag)
+        if (hasGotoPosition)
         {
             // The indicator is lifted by gotoPositionY and tilted to the surface normal.
             Instantiate(gotoPrefab, gotoPosition + new Vector3(0, gotoPositionY, 0), Quaternion.FromToRotation(Vector3.up, hit.normal));

@@ -326,7 +326,7 @@ public class SoldierShoot : MonoBehaviour
                         if (!isBootCampNextTaskDone && isBootCampLevel)
                         {
 							//for boot camp do
-							BootCamp bootCampScript = ((GameObject) GameObject.FindGameObjectWithTag("LevelEnd")).transform.GetComponent<BootCamp>();
+							BootCamp bootCampScript = GameObject.FindGameObjectWithTag("LevelEnd").transform.GetComponent<BootCamp>();
 							// The boot camp task advances only once per level, and only while the
 							// current tutorial step is the duck-and-cover one.
 							if(bootCampScript != null && bootCampScript.GetTutorialTask() == BootCamp.TutorialTasks.DuckCover)
@@ -856,7 +856,7 @@ public class SoldierShoot : MonoBehaviour
 
 		GameObject[] soldiers = GameObject.FindGameObjectsWithTag("Soldier");
 		float maxD = 0.0f;
-		int i1;
+		int aimSoldierIndex;
 
 		// This block runs on every left-button release, separately from the special-weapon release
 		// above. The same release can therefore also issue a normal-fire order.
@@ -914,15 +914,15 @@ public class SoldierShoot : MonoBehaviour
 				{
 					// The aim origin is the soldier with the longest bullet range. If the first
 					// soldier has no CharacterBase, index 0 is used instead.
-					i1 = ChooseSoldierDistance(soldiers, maxD);
+					aimSoldierIndex = ChooseSoldierDistance(soldiers, maxD);
 				}
 				else 
 				{
-					i1 = 0;
+					aimSoldierIndex = 0;
 				}
 
 
-				Vector3 shootTarget = soldiers[i1].transform.position;
+				Vector3 shootTarget = soldiers[aimSoldierIndex].transform.position;
 				Vector2 shootDirection = new Vector2(Input.GetAxis("RStickX"), Input.GetAxis("RStickY"));
 				shootDirection.Normalize();
 				// The target point sits 25 units from that soldier in the stick direction on the
@@ -946,14 +946,14 @@ public class SoldierShoot : MonoBehaviour
 
 						GameObject[] gvTechs = GameObject.FindGameObjectsWithTag("SoldierVehicle");
 
-						SoldierTechnical target = gvTechs[0].GetComponent<SoldierTechnical>();
+						SoldierTechnical soldierTechnical = gvTechs[0].GetComponent<SoldierTechnical>();
 
 				        //aim gun
 
-				        if (target != null)
+				        if (soldierTechnical != null)
 				        {
-				            target.SetShootingTarget(shootingTransform);
-							target.RotateTurret();
+				            soldierTechnical.SetShootingTarget(shootingTransform);
+							soldierTechnical.RotateTurret();
 							
 							BarrelCamera[] gvBarrelCams = gvTechs[0].GetComponentsInChildren<BarrelCamera>();
 							
@@ -963,16 +963,16 @@ public class SoldierShoot : MonoBehaviour
 							// turret target.
 							if(closestTransform != null)
 							{
-								target.SetShootingTarget(closestTransform);
+								soldierTechnical.SetShootingTarget(closestTransform);
 							}
 
 							if(m_shootCooldown[0] <= 0.0f)
 							{
-								target.RotateTurret();
-								target.Shoot();
+								soldierTechnical.RotateTurret();
+								soldierTechnical.Shoot();
 								// The next shot waits for the unit's own cooldown plus up to 0.1
 								// seconds of jitter either way, so volleys do not line up.
-								m_shootCooldown[0] = target.shootingCooldown + Random.Range(-0.1f, 0.1f);
+								m_shootCooldown[0] = soldierTechnical.shootingCooldown + Random.Range(-0.1f, 0.1f);
 								
 							}
 							else
@@ -983,9 +983,9 @@ public class SoldierShoot : MonoBehaviour
 				}
 				else
 				{
-					soldiers[i1].GetComponent<CharacterSoldier>().AimBarrel(shootTarget);
+					soldiers[aimSoldierIndex].GetComponent<CharacterSoldier>().AimBarrel(shootTarget);
 
-					BarrelCamera[] gvBarrelCams = soldiers[i1].GetComponentsInChildren<BarrelCamera>();
+					BarrelCamera[] gvBarrelCams = soldiers[aimSoldierIndex].GetComponentsInChildren<BarrelCamera>();
 
 					// Only the first barrel camera of the chosen soldier decides whether an enemy
 					// is in sight, and that result is shared by the whole squad.
@@ -1021,12 +1021,12 @@ public class SoldierShoot : MonoBehaviour
 						}
 						else if(soldiers[i].GetComponent<CharacterSoldier>() != null)
 						{
-							CharacterSoldier target = soldiers[i].GetComponent<CharacterSoldier>();
+							CharacterSoldier characterSoldier = soldiers[i].GetComponent<CharacterSoldier>();
 						
 							//exit cover
-							target.ExitCover();
+							characterSoldier.ExitCover();
 						
-							RotateSoldier(target, closestTransform);
+							RotateSoldier(characterSoldier, closestTransform);
 
 							// Slot i belongs to the soldier at index i of this frame's tag search,
 							// so if that order changes, cooldowns carry over to a different
@@ -1036,15 +1036,15 @@ public class SoldierShoot : MonoBehaviour
 
 								if(closestTransform != null)
 								{
-									target.SetShootingTarget(closestTransform);
+									characterSoldier.SetShootingTarget(closestTransform);
 								}
 								else
 								{
-									target.SetShootingTarget(shootingTransform);
+									characterSoldier.SetShootingTarget(shootingTransform);
 								}
 								
-								target.ShootBullet();
-								m_shootCooldown[i] = target.shootingCooldown + Random.Range(-0.1f, 0.1f);
+								characterSoldier.ShootBullet();
+								m_shootCooldown[i] = characterSoldier.shootingCooldown + Random.Range(-0.1f, 0.1f);
 							}
 							else
 							{
@@ -1053,13 +1053,13 @@ public class SoldierShoot : MonoBehaviour
 
 							// The moving fire animation is used only when the model has one and
 							// the soldier is moving.
-							if(target.animation["shoot_idle_move"] != null && target.isMoving)
+							if(characterSoldier.animation["shoot_idle_move"] != null && characterSoldier.isMoving)
 							{
-								target.animation.CrossFade("shoot_idle_move");
+								characterSoldier.animation.CrossFade("shoot_idle_move");
 							} 
 							else
 							{
-								target.animation.CrossFade("shoot_idle");
+								characterSoldier.animation.CrossFade("shoot_idle");
 							}
 
 						}
@@ -1594,7 +1594,7 @@ public class SoldierShoot : MonoBehaviour
 	/// After the get-up delay, the soldier fires at a character target, unless either side has died
 	/// or the collider is gone meanwhile.
 	/// </summary>
-	private IEnumerator WaitToStartShooting1(float seconds, CharacterSoldier characterSoldier, CharacterBase targetCharacterBase, bool shootFlag, int i, int randomIndex, RaycastHit hit, Transform soldier)
+	private IEnumerator WaitToStartShooting1(float seconds, CharacterSoldier characterSoldier, CharacterBase targetCharacterBase, bool shootImmediately, int i, int randomIndex, RaycastHit hit, Transform soldier)
 	{
 		yield return new WaitForSeconds(seconds);
 		if(characterSoldier != null && !characterSoldier.isDead && targetCharacterBase != null && hit.collider != null)
@@ -1627,7 +1627,7 @@ public class SoldierShoot : MonoBehaviour
 				// Each order refills the full burst.
 				characterSoldier.SetShootCount(characterSoldier.maxShootCount);
 				
-				if(shootFlag)
+				if(shootImmediately)
 				{
 					//shoot immediately
 					characterSoldier.SetShootingCooldownCounter(0.0f);
@@ -1654,7 +1654,7 @@ public class SoldierShoot : MonoBehaviour
 	/// Same as WaitToStartShooting1 for non-character targets with Health. The target is the
 	/// touched collider's parent, and there is no wounded-collider swap.
 	/// </summary>
-	private IEnumerator WaitToStartShooting2(float seconds, CharacterSoldier characterSoldier, bool shootFlag, int i, int randomIndex, RaycastHit hit, Transform soldier, Transform target)
+	private IEnumerator WaitToStartShooting2(float seconds, CharacterSoldier characterSoldier, bool shootImmediately, int i, int randomIndex, RaycastHit hit, Transform soldier, Transform target)
 	{
 		yield return new WaitForSeconds(seconds);
 		if(characterSoldier != null && !characterSoldier.isDead && hit.collider != null)
@@ -1673,7 +1673,7 @@ public class SoldierShoot : MonoBehaviour
 				characterSoldier.isShooting = true;
 				characterSoldier.SetShootCount(characterSoldier.maxShootCount);
 				
-				if(shootFlag)
+				if(shootImmediately)
 				{
 					//shoot immediately
 					characterSoldier.SetShootingCooldownCounter(0.0f);
@@ -1696,7 +1696,7 @@ public class SoldierShoot : MonoBehaviour
 	/// Same order for vehicles and buildings. The target transform was resolved by the caller to
 	/// whichever object holds the Health.
 	/// </summary>
-	private IEnumerator WaitToStartShooting3(float seconds, CharacterSoldier characterSoldier, bool shootFlag, int i, int randomIndex, Transform hitTransform, Transform soldier, Transform target)
+	private IEnumerator WaitToStartShooting3(float seconds, CharacterSoldier characterSoldier, bool shootImmediately, int i, int randomIndex, Transform hitTransform, Transform soldier, Transform target)
 	{
 		yield return new WaitForSeconds(seconds);
 		if(characterSoldier != null && !characterSoldier.isDead && hitTransform.collider != null)
@@ -1712,7 +1712,7 @@ public class SoldierShoot : MonoBehaviour
 				characterSoldier.isShooting = true;
 				characterSoldier.SetShootCount(characterSoldier.maxShootCount);
 				
-				if(shootFlag)
+				if(shootImmediately)
 				{
 					//shoot immediately
 					characterSoldier.SetShootingCooldownCounter(0.0f);
@@ -1734,7 +1734,7 @@ public class SoldierShoot : MonoBehaviour
 	/// <summary>
 	/// Vehicle version of WaitToStartShooting1. It also swaps a wounded target's colliders.
 	/// </summary>
-	private IEnumerator WaitToStartShooting1SoldierVehicle(float seconds, SoldierTechnical soldierTechnical, CharacterBase targetCharacterBase, bool shootFlag, int i, int randomIndex, RaycastHit hit, Transform vehicle)
+	private IEnumerator WaitToStartShooting1SoldierVehicle(float seconds, SoldierTechnical soldierTechnical, CharacterBase targetCharacterBase, bool shootImmediately, int i, int randomIndex, RaycastHit hit, Transform vehicle)
 	{
 		yield return new WaitForSeconds(seconds);
 		
@@ -1758,7 +1758,7 @@ public class SoldierShoot : MonoBehaviour
 			soldierTechnical.isShooting = true;
 			soldierTechnical.SetShootCount(soldierTechnical.maxShootCount);
 			
-			if(shootFlag)
+			if(shootImmediately)
 			{
 				//shoot immediately
 				soldierTechnical.SetShootingCooldownCounter(0.0f);
@@ -1777,7 +1777,7 @@ public class SoldierShoot : MonoBehaviour
 		}
 	}
 	
-	private IEnumerator WaitToStartShooting2SoldierVehicle(float seconds, SoldierTechnical soldierTechnical, bool shootFlag, int i, int randomIndex, RaycastHit hit, Transform vehicle)
+	private IEnumerator WaitToStartShooting2SoldierVehicle(float seconds, SoldierTechnical soldierTechnical, bool shootImmediately, int i, int randomIndex, RaycastHit hit, Transform vehicle)
 	{
 		yield return new WaitForSeconds(seconds);
 		
@@ -1790,7 +1790,7 @@ public class SoldierShoot : MonoBehaviour
 			soldierTechnical.isShooting = true;
 			soldierTechnical.SetShootCount(soldierTechnical.maxShootCount);
 			
-			if(shootFlag)
+			if(shootImmediately)
 			{
 				//shoot immediately
 				soldierTechnical.SetShootingCooldownCounter(0.0f);
@@ -1809,7 +1809,7 @@ public class SoldierShoot : MonoBehaviour
 		}
 	}
 	
-	private IEnumerator WaitToStartShooting3SoldierVehicle(float seconds, SoldierTechnical soldierTechnical, bool shootFlag, int i, int randomIndex, Transform hitTransform, Transform vehicle)
+	private IEnumerator WaitToStartShooting3SoldierVehicle(float seconds, SoldierTechnical soldierTechnical, bool shootImmediately, int i, int randomIndex, Transform hitTransform, Transform vehicle)
 	{
 		yield return new WaitForSeconds(seconds);
 		
@@ -1820,7 +1820,7 @@ public class SoldierShoot : MonoBehaviour
 			soldierTechnical.isShooting = true;
 			soldierTechnical.SetShootCount(soldierTechnical.maxShootCount);
 			
-			if(shootFlag)
+			if(shootImmediately)
 			{
 				//shoot immediately
 				soldierTechnical.SetShootingCooldownCounter(0.0f);
@@ -1843,7 +1843,7 @@ public class SoldierShoot : MonoBehaviour
 	/// Helicopter version. isLookingShootingTarget is set so the helicopter turns toward the
 	/// target.
 	/// </summary>
-	private IEnumerator WaitToStartShooting1SoldierHelicopter(float seconds, SoldierHelicopter soldierHelicopter, CharacterBase targetCharacterBase, bool shootFlag, int i, int randomIndex, RaycastHit hit, Transform vehicle)
+	private IEnumerator WaitToStartShooting1SoldierHelicopter(float seconds, SoldierHelicopter soldierHelicopter, CharacterBase targetCharacterBase, bool shootImmediately, int i, int randomIndex, RaycastHit hit, Transform vehicle)
 	{
 		yield return new WaitForSeconds(seconds);
 		
@@ -1868,7 +1868,7 @@ public class SoldierShoot : MonoBehaviour
 			soldierHelicopter.isShooting = true;
 			soldierHelicopter.SetShootCount(soldierHelicopter.maxShootCount);
 			
-			if(shootFlag)
+			if(shootImmediately)
 			{
 				//shoot immediately
 				soldierHelicopter.SetShootingCooldownCounter(0.0f);
@@ -1884,7 +1884,7 @@ public class SoldierShoot : MonoBehaviour
 		}
 	}
 	
-	private IEnumerator WaitToStartShooting2SoldierHelicopter(float seconds, SoldierHelicopter soldierHelicopter, bool shootFlag, int i, int randomIndex, RaycastHit hit, Transform vehicle)
+	private IEnumerator WaitToStartShooting2SoldierHelicopter(float seconds, SoldierHelicopter soldierHelicopter, bool shootImmediately, int i, int randomIndex, RaycastHit hit, Transform vehicle)
 	{
 		yield return new WaitForSeconds(seconds);
 		
@@ -1898,7 +1898,7 @@ public class SoldierShoot : MonoBehaviour
 			soldierHelicopter.isShooting = true;
 			soldierHelicopter.SetShootCount(soldierHelicopter.maxShootCount);
 			
-			if(shootFlag)
+			if(shootImmediately)
 			{
 				//shoot immediately
 				soldierHelicopter.SetShootingCooldownCounter(0.0f);
@@ -1914,7 +1914,7 @@ public class SoldierShoot : MonoBehaviour
 		}
 	}
 	
-	private IEnumerator WaitToStartShooting3SoldierHelicopter(float seconds, SoldierHelicopter soldierHelicopter, bool shootFlag, int i, int randomIndex, Transform hitTransform, Transform vehicle)
+	private IEnumerator WaitToStartShooting3SoldierHelicopter(float seconds, SoldierHelicopter soldierHelicopter, bool shootImmediately, int i, int randomIndex, Transform hitTransform, Transform vehicle)
 	{
 		yield return new WaitForSeconds(seconds);
 		
@@ -1926,7 +1926,7 @@ public class SoldierShoot : MonoBehaviour
 			soldierHelicopter.isShooting = true;
 			soldierHelicopter.SetShootCount(soldierHelicopter.maxShootCount);
 			
-			if(shootFlag)
+			if(shootImmediately)
 			{
 				//shoot immediately
 				soldierHelicopter.SetShootingCooldownCounter(0.0f);
@@ -2058,12 +2058,12 @@ public class SoldierShoot : MonoBehaviour
 				airStrikeHitPositionIndicators[i].position = hit.point + new Vector3(Mathf.Sin(angle)*distance, airStrikeHitPositionIndicatorPositionY, Mathf.Cos(angle)*distance);
 				
 				//adjust y hit
-				int vegetationLayerMask = 1 << LayerMask.NameToLayer("Ground");
-				Vector3 vegetationRayOrigin = airStrikeHitPositionIndicators[i].position + new Vector3(0.0f,60.0f,0.0f);
+				int groundLayerMask = 1 << LayerMask.NameToLayer("Ground");
+				Vector3 groundRayOrigin = airStrikeHitPositionIndicators[i].position + new Vector3(0.0f,60.0f,0.0f);
 				// The indicator is dropped onto the ground from 60 units above its spread position
 				// and raised by airStrikeHitPositionIndicatorPositionY. If nothing is hit within
 				// 200 units, the unadjusted spread height is kept.
-				if(Physics.Raycast(vegetationRayOrigin, Vector3.down, out airStrikeRayHit, 200.0f, vegetationLayerMask))
+				if(Physics.Raycast(groundRayOrigin, Vector3.down, out airStrikeRayHit, 200.0f, groundLayerMask))
 				{
 					airStrikeHitPositionIndicators[i].position = airStrikeRayHit.point + new Vector3(0.0f,airStrikeHitPositionIndicatorPositionY,0.0f);
 				}
@@ -2191,31 +2191,31 @@ public class SoldierShoot : MonoBehaviour
 
 	/// <summary>
 	/// Returns the index of the entry with the largest maxBulletDistance above maxD, or 0 if none
-	/// is larger. Every entry must have a CharacterBase.
+	/// is larger. Entries without a CharacterBase are skipped.
 	/// </summary>
-	public int ChooseSoldierDistance(GameObject[] soldie, float maxD) 
+	public int ChooseSoldierDistance(GameObject[] soldiers, float maxD) 
 	{
-		int k = 0;
+		int longestRangeIndex = 0;
 		int j = 0;
 
 		// j is 0 and a length is never negative, so the loop branch always runs.
-		if (j <= soldie.Length)
+		if (j <= soldiers.Length)
 		{
-			for (int i = 0; i < soldie.Length; i++)
+			for (int i = 0; i < soldiers.Length; i++)
 			{
-				if (soldie[i].GetComponent<CharacterBase>() != null && maxD < soldie[i].GetComponent<CharacterBase>().maxBulletDistance)
+				if (soldiers[i].GetComponent<CharacterBase>() != null && maxD < soldiers[i].GetComponent<CharacterBase>().maxBulletDistance)
 				{
-					maxD = soldie[i].GetComponent<CharacterBase>().maxBulletDistance;
-					k = i;
+					maxD = soldiers[i].GetComponent<CharacterBase>().maxBulletDistance;
+					longestRangeIndex = i;
 				}
 			}
 		}
 		else
 		{
 			maxD = 0;
-			k = 0;
+			longestRangeIndex = 0;
 		}
 
-		return k;
+		return longestRangeIndex;
 	}
 }
