@@ -377,9 +377,9 @@ public class BootCamp : MonoBehaviour {
 	/// set by ActivateTutorialText.
 	/// </summary>
 	public void StartWriteText (string newText) {
-		SpriteText ss1 = tutorialTextTransform.GetComponent<SpriteText>();
-		ss1.ResetLineBreaksCount();
-		ss1.Text = " ";
+		SpriteText textLabel = tutorialTextTransform.GetComponent<SpriteText>();
+		textLabel.ResetLineBreaksCount();
+		textLabel.Text = " ";
 		//this part if for writing text slowly
 		this.isWriteText = true;
 		this.textWriteCooldownCounter = 0.0f;
@@ -470,19 +470,19 @@ public class BootCamp : MonoBehaviour {
 			// shooting is switched off, so the targets can only be destroyed with the special
 			// weapon.
 			GameObject features;
-			bool destroyedAllShootingTargets = true;
+			bool destroyedAllBazookaTargets = true;
 			for (int i = 0; i < shootBazookaTargets.Length; i++) {
 				if (shootBazookaTargets[i] != null) {
-					destroyedAllShootingTargets = false;
+					destroyedAllBazookaTargets = false;
 				}
 			}
 
-			if (destroyedAllShootingTargets && this.soldierMove != null) {
+			if (destroyedAllBazookaTargets && this.soldierMove != null) {
 				this.soldierMove.useSoldierMove = true;
 			}
 
 			features = GameObject.FindGameObjectWithTag("Features");
-			if (!destroyedAllShootingTargets && features != null) {
+			if (!destroyedAllBazookaTargets && features != null) {
 				SoldierShoot soldierShoot = features.GetComponent<SoldierShoot>();
 				if (soldierShoot != null) {
 					soldierShoot.useSoldierShoot = false;

@@ -187,9 +187,7 @@ public class InGameDebrief : MonoBehaviour
         }
         // The total is rebuilt from the current temp values, so it climbs together with whichever
         // row is counting.
-        if (!UpdateMissionTotalScoreText())
-        {
-        }
+        UpdateMissionTotalScoreText();
     }
 
     /// <summary>
@@ -367,11 +365,11 @@ public class InGameDebrief : MonoBehaviour
         }
         else
         {
-            GameObject glow2 = Instantiate(Resources.Load("Menu/RedGlow", typeof(GameObject))) as GameObject;
-            glow2.name = "redGlow";
-            glow2.transform.parent = bar.Find("ButtonResurrect");
-            glow2.transform.localPosition = new Vector3(0, 0, 4.0f);
-            iTween.FadeTo(glow2, iTween.Hash("alpha", 0f, "time", 1f, "easetype", iTween.EaseType.easeInSine, "ignoretimescale", true, "looptype", iTween.LoopType.pingPong));
+            GameObject glow = Instantiate(Resources.Load("Menu/RedGlow", typeof(GameObject))) as GameObject;
+            glow.name = "redGlow";
+            glow.transform.parent = bar.Find("ButtonResurrect");
+            glow.transform.localPosition = new Vector3(0, 0, 4.0f);
+            iTween.FadeTo(glow, iTween.Hash("alpha", 0f, "time", 1f, "easetype", iTween.EaseType.easeInSine, "ignoretimescale", true, "looptype", iTween.LoopType.pingPong));
         }
         if (oldRank != newRank) {
             AddPromotionEffectToList(bar, newRank);
@@ -390,14 +388,14 @@ public class InGameDebrief : MonoBehaviour
         {
             return;
         }
-        Transform k;
+        Transform rankIcon;
         foreach (KeyValuePair<Transform, SoldierStorage.SoldierRanks> entry in promoDict)
         {
-            k = entry.Key.Find("Rank");
+            rankIcon = entry.Key.Find("Rank");
             // The particle is placed 2 units toward the camera in z so it draws in front of the
             // rank icon.
-            Instantiate(promoteRankParticle, (k.position + new Vector3(0, 0, -2.0f)), promoteRankParticle.rotation);
-            k.renderer.material.SetTexture("_MainTex", RankTextureFetcher.GetTexture(entry.Value, false));
+            Instantiate(promoteRankParticle, (rankIcon.position + new Vector3(0, 0, -2.0f)), promoteRankParticle.rotation);
+            rankIcon.renderer.material.SetTexture("_MainTex", RankTextureFetcher.GetTexture(entry.Value, false));
         }
         promoDict.Clear();
         StartCoroutine(WaitToPlayPromotionEffectAudio());
@@ -411,11 +409,11 @@ public class InGameDebrief : MonoBehaviour
     {
         if (LevelStatics.isMissionPlayedSuccessfully == true)
         {
-            int counter = LevelStatics.GetLevelStars();
-            if (bulletCounter != counter)
+            int stars = LevelStatics.GetLevelStars();
+            if (bulletCounter != stars)
             {
                 StartCoroutine("PlayBulletSound");
-                if (counter <= 3)
+                if (stars <= 3)
                 {
                     if (levelNumber != 4 && levelNumber != 12 && levelNumber != 29)
                     {
@@ -425,7 +423,7 @@ public class InGameDebrief : MonoBehaviour
                     {
                         // On the solo levels the third "bullet" is shown as the solo badge
                         // instead.
-                        if (counter == 3)
+                        if (stars == 3)
                         {
                             soloBadgeOn.renderer.enabled = true;
                             soloBadgeOn.Find("ShowParticle").GetComponent<ParticleSystem>().Play();
@@ -443,18 +441,18 @@ public class InGameDebrief : MonoBehaviour
                     // count so later ticks do nothing.
                     if (bulletCounter == 0)
                     {
-                        if (counter == 4)
+                        if (stars == 4)
                         {
                             soloBadgeOn.renderer.enabled = true;
                             soloBadgeOn.Find("ShowParticle").GetComponent<ParticleSystem>().Play();
                         }
-                        else if (counter == 5)
+                        else if (stars == 5)
                         {
                             hardcoreBadgeOn.renderer.enabled = true;
                             hardcoreBadgeOn.Find("ShowParticle").GetComponent<ParticleSystem>().Play();
                         }
                     }
-                    bulletCounter = counter;
+                    bulletCounter = stars;
                 }
             }
         }

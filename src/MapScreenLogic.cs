@@ -273,12 +273,12 @@ public class MapScreenLogic : MonoBehaviour
 		blackBackgroundForInfoWindow.position = blackPlanePos;
 		
 		Color color = infoBGPlaneColor;
-		Color _color = color;
-		_color.a = 0;	
+		Color transparentColor = color;
+		transparentColor.a = 0;	
 		
 		blackBackgroundForInfoWindow.transform.renderer.material.color = color;
 		
-		iTween.ColorTo(blackBackgroundForInfoWindow.gameObject, iTween.Hash("color", _color, "time", time, "easeType", "linear"));
+		iTween.ColorTo(blackBackgroundForInfoWindow.gameObject, iTween.Hash("color", transparentColor, "time", time, "easeType", "linear"));
 	}
 	
 	public void InfoWindowHiddenDone()
@@ -312,10 +312,9 @@ public class MapScreenLogic : MonoBehaviour
 		// alpha was.
 		infoWindowSetAlpha(-1);
 						
-		Color color = infoBGPlaneColor;
-		Color _color = color;
-		_color.a = 0;	
-		blackBackgroundForInfoWindow.transform.renderer.material.color = _color;
+		Color transparentColor = infoBGPlaneColor;
+		transparentColor.a = 0;	
+		blackBackgroundForInfoWindow.transform.renderer.material.color = transparentColor;
 		
 		iTween.ColorTo(blackBackgroundForInfoWindow.gameObject, iTween.Hash("color", infoBGPlaneColor, "time", time, "easeType", "linear"));
 		blackBackgroundForInfoWindow.position = new Vector3(0, 0, 326.1f);
@@ -883,8 +882,8 @@ public class MapScreenLogic : MonoBehaviour
 			else
 			{
 				ZombieClosed.SetActiveRecursively(true);
-				int levelHiScoreReq = GetZombieBulletCount(GetCurrentWorld());
-				ZombieClosed.transform.FindChild("BulletsNeeded").GetComponent<SpriteText>().Text = GetBulletAmountInWorld(GetCurrentWorld()) + "/" + levelHiScoreReq;
+				int bulletsRequired = GetZombieBulletCount(GetCurrentWorld());
+				ZombieClosed.transform.FindChild("BulletsNeeded").GetComponent<SpriteText>().Text = GetBulletAmountInWorld(GetCurrentWorld()) + "/" + bulletsRequired;
 			}
 			// Bonus mission 8w+8 selects high-score slot w+1.
 			ZombieScore.SetSlot(currentMission / 8);
@@ -938,7 +937,7 @@ public class MapScreenLogic : MonoBehaviour
 	
 	public bool IsZombieLevelOpen(int world)
 	{
-		int levelHiScoreReq = GetZombieBulletCount(world);
+		int bulletsRequired = GetZombieBulletCount(world);
 		
 		// The general unlock item opens every world's bonus mission, ahead of stars or per-world
 		// purchases.
@@ -947,7 +946,7 @@ public class MapScreenLogic : MonoBehaviour
 			return true; 
 		}
 		
-		if(GetBulletAmountInWorld(world) >= levelHiScoreReq)
+		if(GetBulletAmountInWorld(world) >= bulletsRequired)
 		{
 			return true;
 		}

@@ -743,9 +743,9 @@ public class SquadLogic : MonoBehaviour {
 			
 			if(MenuProperties.isItemNew[i])
 			{
-				ItemBase.ItemName itemBase = (ItemBase.ItemName)i;
+				ItemBase.ItemName itemName = (ItemBase.ItemName)i;
 				
-				if(ShopInventory.GetItem((ItemBase.ItemName)i).GetItemCategory() == ItemBase.ItemCategory.Specialist)
+				if(ShopInventory.GetItem(itemName).GetItemCategory() == ItemBase.ItemCategory.Specialist)
 					newSpecialist = true;
 			}
 		}

@@ -323,12 +323,12 @@ public class TopBarLogic : MonoBehaviour {
 			}
 
 			/* Instantiate Options prefab */
-			GameObject o = Instantiate(Resources.Load("options/OptionsPrefab",typeof(GameObject))) as GameObject;
+			GameObject optionsObject = Instantiate(Resources.Load("options/OptionsPrefab",typeof(GameObject))) as GameObject;
 
-			MapBackButton(o);
+			MapBackButton(optionsObject);
 
 			/* Store optionsLogic */
-			optionsLogic = o.GetComponent<OptionsLogic>();
+			optionsLogic = optionsObject.GetComponent<OptionsLogic>();
 
 			/* Store last state so that we could sit back to that */
 			lastState = currentState;
